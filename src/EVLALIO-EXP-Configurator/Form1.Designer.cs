@@ -623,66 +623,6 @@ namespace LantaVo {
 
         #endregion
 
-        #region Field Designer
-
-        private TabControl SystemTap;
-        private TabPage tabModbus;
-        private DataGridView tableModbus;
-        private DataGridViewTextBoxColumn MBClNo;
-        private DataGridViewTextBoxColumn MBClId;
-        private DataGridViewTextBoxColumn MBClDataType;
-        private DataGridViewTextBoxColumn MBClDataName;
-        private DataGridViewTextBoxColumn ClValue;
-        private DataGridViewTextBoxColumn MBClUnit;
-        private TabPage tabConfig;
-        private DataGridView TableConfig;
-        private DataGridViewTextBoxColumn TbConfigClSTT;
-        private DataGridViewTextBoxColumn TbConfigClDescription;
-        private DataGridViewTextBoxColumn TbConfigClValue;
-        private DataGridViewTextBoxColumn TbConfigClNote;
-        private TabPage tabFirmware;
-        private ProgressBar progressBar1;
-        private Button BtDownload;
-        private Button BtUpload;
-        private Label LbStatus;
-        private Button BtBrowseFile;
-        private TextBox TbSourceFile;
-        private GroupBox groupBox2;
-        private OpenFileDialog openFileDialog1;
-        internal ComboBox CbComport;
-        private GroupBox groupBox1;
-        private Label LbFirmware;
-        private Label label2;
-        private Label label3;
-        private Label label4;
-        private TextBox TbAddress;
-        internal ComboBox CbBaudrate;
-        private SerialPort serialPort1;
-        private System.Windows.Forms.Timer timer500ms;
-        internal System.Windows.Forms.Timer timer1;
-        private System.ComponentModel.BackgroundWorker backgroundWorker1;
-        private Button BtUpdate;
-        private GroupBox groupBox6;
-        private TextBox TbConfigFile;
-        private SaveFileDialog saveFileDialog1;
-        private Button BtLoadConfig;
-        private Button BtSaveConfig;
-        private Button btBrowseConfig;
-        private TextBox TbStatus;
-        private TabPage tabBacnet;
-        private DataGridView TableBacnet;
-        private DataGridViewTextBoxColumn BNClNo;
-        private DataGridViewTextBoxColumn BNClObjectID;
-        private DataGridViewTextBoxColumn BNClObjectDescription;
-        private DataGridViewTextBoxColumn BNClUnit;
-        private DataGridView dataGridView2;
-        private DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
-        private ComboBox CbModel;
-        private Label label5;
-        private CheckBox CheckAutoRead;
-
-        #endregion
-
         public void WriteByte (byte data) {
             byte[] writeData = new byte[] { data };
             try {

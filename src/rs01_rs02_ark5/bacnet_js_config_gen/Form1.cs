@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.ComponentModel.Design.Serialization;
-using LantaVo.Protocols;
 namespace LantaVo
 {
     public partial class Form1 : Form
@@ -301,17 +300,17 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS01 - Password Set","0","0 <= Number <= 9999 ",""});
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS01 - Delay Screen","0","0 <= Number <= 9999 ","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 1","Screen 1","String value","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 2","Screen 2","String value","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 3","Screen 3","String value","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 4","Screen 4","String value","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 1", "0", "0= Enable | 1= Disable ", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 2", "0", "0= Enable | 1= Disable ", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 3", "0", "0= Enable | 1= Disable ", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 4", "0", "0= Enable | 1= Disable ", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "RS01 - Number of Screen", "1", "1 <= Number <= 4 ", "" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS01 - Password Set","0","0 <= Number <= 9999 " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS01 - Delay Screen","0","0 <= Number <= 9999 " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 1","Screen 1","String value" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 2","Screen 2","String value" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 3","Screen 3","String value" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS01 - Screen name 4","Screen 4","String value" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 1", "0", "0= Enable | 1= Disable " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 2", "0", "0= Enable | 1= Disable " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 3", "0", "0= Enable | 1= Disable " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "RS01 - Screen protect 4", "0", "0= Enable | 1= Disable " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "RS01 - Number of Screen", "1", "1 <= Number <= 4 " });
             }
             if (Global.ConfigBuffer[3] == RS02){
                 for (int i = 0; i < 32; i++)
@@ -328,12 +327,12 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS02 - Password Set","0","0 <= Number <= 9999 ",""});
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS02 - Delay Screen","0","0 <= Number <= 9999 ","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS02 - Screen user name","Normal Screen","String value","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS02 - Screen admin name","Password Screen","String value","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS02 - Number of User Field","1","0 <= Number <= 32 ","" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(),"RS02 - Number of Admin Field","1","0 <= Number <= 32 ","" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS02 - Password Set","0","0 <= Number <= 9999 " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS02 - Delay Screen","0","0 <= Number <= 9999 " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS02 - Screen user name","Normal Screen","String value" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS02 - Screen admin name","Password Screen","String value" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS02 - Number of User Field","1","0 <= Number <= 32 " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(),"RS02 - Number of Admin Field","1","0 <= Number <= 32 " });
             }
             if (Global.ConfigBuffer[3] == THERMOSTAT)
             {
@@ -366,8 +365,8 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "Thermostat - Password Set", "0", "0 <= Number <= 9999 ", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "Thermostat - Delay Screen", "0", "0 <= Number <= 9999 ", "" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "Thermostat - Password Set", "0", "0 <= Number <= 9999 " });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "Thermostat - Delay Screen", "0", "0 <= Number <= 9999 " });
             }
             if (Global.ConfigBuffer[3] == 0x09 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4RIIP
                ||Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == EXP4ROIP)
@@ -407,7 +406,7 @@ namespace LantaVo
 
                 for (int i = 0; i < 3; i++)
                 {
-                    TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AI - " + (i + 1).ToString(), tableModbus.Rows[i + 7].Cells[3].Value.ToString(), "");
+                    TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AI - " + (i + 1).ToString(), tableModbus.Rows[i + 8].Cells[3].Value.ToString(), "");
                     for (int j = 0; j < Global.Config_AI.Length / 4; j++)
                     {
                         string[] row = new string[] { TableConfig.Rows.Count.ToString(), "AI" + (i + 1).ToString() + " - " + Global.Config_HTLAI[j, 1], Global.Config_HTLAI[j, 2], Global.Config_HTLAI[j, 3] };
@@ -424,10 +423,10 @@ namespace LantaVo
                     TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "BI" + (i + 1).ToString() + " - " + Global.Config_BI[3, 1], Global.Config_BI[3, 2], "1 = Disable Alarm" });
                     index_1 = index_1 + 4;
                 }
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "UI1 - Min Input", "4", "", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "UI1 - Max Input", "20", "", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "UI1 - Min Sensor Range", "0", "", "" });
-                TableConfig.Rows.Add(new string[5] { TableConfig.Rows.Count.ToString(), "UI1 - Max Sensor Range", "249", "", "" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "UI1 - Min Input", "4", "" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "UI1 - Max Input", "20", "" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "UI1 - Min Sensor Range", "0", "" });
+                TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "UI1 - Max Sensor Range", "249", "" });
             }
             if (Global.ConfigBuffer[3] == EXP21P || Global.ConfigBuffer[3] == EXP37P)
             {

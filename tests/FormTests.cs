@@ -1,9 +1,11 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -14,11 +16,34 @@ namespace LantaVo.Tests
     // Drives the real Form1: controls by name, handlers without a control by reflection.
     public class Driver : IDisposable
     {
-        public readonly Form1 Form = new Form1();
+        public readonly Form1 Form;
 
         public Driver()
         {
+            // each test starts with no job pending
+            foreach (var field in typeof(Global).GetFields().Where(f => f.FieldType == typeof(bool)))
+            {
+                field.SetValue(null, false);
+            }
+            Global.GlobalStatus = "";
+            Form = new Form1();
             Form.Show();
+        }
+
+        // pumps the form's messages until done, or false after the given time
+        public static bool Until(Func<bool> done, int seconds)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!done())
+            {
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
         }
 
         public T Find<T>(string name) where T : Control
@@ -57,8 +82,9 @@ namespace LantaVo.Tests
 
         public void Dispose()
         {
-            Form.Close();
+            var worker = (BackgroundWorker)typeof(Form1).GetField("backgroundWorker1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
             Form.Dispose();
+            Until(() => !worker.IsBusy, 10);
         }
     }
 

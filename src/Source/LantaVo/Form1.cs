@@ -605,7 +605,6 @@ namespace LantaVo
                             {
                                 serialPort1.DiscardInBuffer();
                                 serialPort1.DiscardOutBuffer();
-                                serialPort1.ReadExisting();
                                 serialPort1.Write(Global.WriteBuffer, 0, 8);
                             }
                             catch

@@ -62,7 +62,7 @@ namespace LantaVo.Tests
 
         public string Value(string description)
         {
-            return Row(description).Cells[2].Value.ToString().TrimEnd('\0');
+            return Text(Row(description));
         }
 
         public void Set(string description, string value)
@@ -77,7 +77,13 @@ namespace LantaVo.Tests
 
         public string[] Values()
         {
-            return Table.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[2].Value.ToString().TrimEnd('\0')).ToArray();
+            return Table.Rows.Cast<DataGridViewRow>().Select(Text).ToArray();
+        }
+
+        // a Value cell as shown, without the NULs that fixed-length strings of the image bring
+        static string Text(DataGridViewRow row)
+        {
+            return row.Cells[2].Value.ToString().TrimEnd('\0');
         }
 
         public void Dispose()
@@ -197,6 +203,25 @@ namespace LantaVo.Tests
                 Assert.Equal("Boiler", d.Value("Device - Device Name"));
                 Assert.Equal("Zone", d.Value("AI1 - Name"));
                 Assert.Equal("Drycontact", d.Value("AI1 - Input Type"));
+            }
+            File.Delete(path);
+        }
+
+        [Fact]
+        public void LoadFile_UnknownModelAndBaudCodesFallBackToNAAndTheLastBaudrate()
+        {
+            byte[] image = new byte[4096];
+            image[1] = 200;
+            image[3] = 99;
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, image);
+            using (var d = new Driver())
+            {
+                d.Model.SelectedItem = "HTL";
+                d.Find<TextBox>("TbConfigFile").Text = path;
+                d.Find<Button>("BtLoadConfig").PerformClick();
+                Assert.Equal("N/A", d.Model.SelectedItem);
+                Assert.Equal("512000", d.Value("Device - Baud K"));
             }
             File.Delete(path);
         }

@@ -80,10 +80,9 @@ namespace LantaVo.Tests
             return Table.Rows.Cast<DataGridViewRow>().Select(Text).ToArray();
         }
 
-        // a Value cell as shown, without the NULs that fixed-length strings of the image bring
         static string Text(DataGridViewRow row)
         {
-            return row.Cells[2].Value.ToString().TrimEnd('\0');
+            return row.Cells[2].Value.ToString();
         }
 
         public void Dispose()
@@ -127,6 +126,12 @@ namespace LantaVo.Tests
                     d.Model.SelectedIndex = k;
                     string[] shown = d.Values();
                     Assert.Equal(d.Model.Items[k], d.Value("Device - Model"));
+                    var mac = d.Table.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (string)r.Cells[1].Value == "NET - MAC Address");
+                    if (mac != null)
+                    {
+                        // the first octet of a new MAC address has bit 6 set and bit 7 clear
+                        Assert.Equal(0x40, Convert.ToByte(mac.Cells[2].Value.ToString().Substring(0, 2), 16) & 0xC0);
+                    }
                     d.Call("parse_data_to_config");
                     byte[] image = (byte[])Global.ConfigBuffer.Clone();
 

@@ -629,7 +629,7 @@ namespace LantaVo {
                 serialPort1.Write (writeData, 0, 1);
             }
             catch {
-                TbStatus.Text = TbStatus.Text + "Fail to write data " + writeData.ToString ();
+                TbStatus.Text = TbStatus.Text + "Fail to write data " + data.ToString ();
             }
         }
 
@@ -688,7 +688,7 @@ namespace LantaVo {
                 }
                 table [i] = temp;
             }
-            for (int i = 0; i < bytes.Length; ++i) {
+            for (int i = 0; i < len; ++i) {
                 crc = (ushort)((crc << 8) ^ table [((crc >> 8) ^ (0xff & bytes [i]))]);
             }
             return crc;

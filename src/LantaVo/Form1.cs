@@ -40,7 +40,7 @@ namespace LantaVo
             }
 
             var strResult = System.Text.Encoding.UTF8.GetString(bytes);
-            return strResult;
+            return strResult.Split('\0')[0];
         }
 
 
@@ -102,7 +102,7 @@ namespace LantaVo
 
             for (int i = 0; i < 6; i++)
             {
-                int p = random.Next(0, 255);
+                int p = random.Next(0, 256);
                 Byte b = Convert.ToByte(p);
                 
 
@@ -114,11 +114,11 @@ namespace LantaVo
 
                 if (i < 5)
                 {
-                    sbMACAdress.Append(p.ToString("X2") + ":");
+                    sbMACAdress.Append(b.ToString("X2") + ":");
                 }
                 else
                 {
-                    sbMACAdress.Append(p.ToString("X2"));
+                    sbMACAdress.Append(b.ToString("X2"));
                 }
             }
 
@@ -139,7 +139,7 @@ namespace LantaVo
             }
             else
             {
-                return IPAddress.TryParse(strIP, out tmpIP);
+                return IPAddress.TryParse(strIP, out tmpIP) && strIP.Split('.').Length == 4;
             }
    
         }

@@ -479,10 +479,10 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (trial_1).ToString(), "FLOAT32", "Analog - Resistor Input", "0", "");
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (trial_1+2).ToString(), "FLOAT32", "Analog - Current Input", "0", "");
-                TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AO - 1", "Current Output", "0", "");
-                TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AO - 2", "Current Output", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (trial_1).ToString(), "FLOAT32", "Analog Output 1", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (trial_1+2).ToString(), "FLOAT32", "Analog Output 2", "0", "");
+                TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AO - 1", "Analog Output 1", "0", "");
+                TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AO - 2", "Analog Output 2", "0", "");
             }
         }
     }

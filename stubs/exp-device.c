@@ -2,7 +2,8 @@
  * Usage: exp-device LINK DIR [ADDRESS]
  * Serves a pseudo-terminal, LINK points at it; answers as the module at ADDRESS (default 1):
  * configuration download (DIR/config.eco), upload (from DIR/config.eco), firmware (DIR/firmware.bin)
- * over XMODEM-CRC blocks of 1024 bytes, and Modbus reads of the registers in DIR/registers.bin. */
+ * over XMODEM-CRC blocks of 1024 bytes, and Modbus reads of the registers in DIR/registers.bin.
+ * The bytes of DIR/noise, if there, go out ahead of each upload block, as on a noisy line. */
 #define _GNU_SOURCE
 #include <errno.h>
 #include <fcntl.h>
@@ -242,6 +243,13 @@ static int send_blocks(void)
         unsigned short crc = crc_xmodem(block + 3, BLOCK);
         block[BLOCK + 3] = crc >> 8;
         block[BLOCK + 4] = crc & 0xFF;
+        unsigned char noise[16];
+        FILE *f = fopen(path("noise"), "rb");
+        if (f)
+        {
+            reply(noise, fread(noise, 1, sizeof noise, f));
+            fclose(f);
+        }
         reply(block, sizeof block);
         block_number = buf[1] + 1;
     }

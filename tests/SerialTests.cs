@@ -90,6 +90,16 @@ namespace LantaVo.Tests
                 Assert.True(Driver.Until(() => d.Find<TextBox>("TbStatus").Text.Contains("Fail"), 10));
                 Assert.DoesNotContain("complete", d.Find<Label>("LbStatus").Text);
                 Assert.Equal(new byte[] { 9, 9, 9 }, File.ReadAllBytes(device.File("config.eco")));
+                Assert.True(Driver.Until(() => d.Find<Button>("BtDownload").Text == "Download to device", 10));
+
+                // an address that is no number: the failure follows the log and frees the port
+                d.Find<TextBox>("TbStatus").Text = "";
+                d.Find<TextBox>("TbAddress").Text = "x";
+                d.Find<Button>("BtDownload").PerformClick();
+                Assert.True(Driver.Until(() => d.Find<TextBox>("TbStatus").Text.Contains("Fail"), 10));
+                Assert.Contains("Request update config", d.Find<TextBox>("TbStatus").Text);
+                Assert.True(Driver.Until(() => d.Find<Button>("BtDownload").Text == "Download to device", 10));
+                Assert.False(Global.Need2DownloadConfig);
             }
         }
 
@@ -108,6 +118,13 @@ namespace LantaVo.Tests
                 Assert.True(Status(d, "Upload from device is complete."));
                 Assert.Equal("EXP-8UI8AO", d.Model.SelectedItem);
                 Assert.Equal("Pump", d.Value("Device - Device Name"));
+
+                // a stray SOH ahead of every block: the read gives up and is not called complete
+                File.WriteAllBytes(device.File("noise"), new byte[] { 1 });
+                d.Find<Button>("BtUpload").PerformClick();
+                Assert.True(Driver.Until(() => d.Find<TextBox>("TbStatus").Text.Contains("Fail to read data"), 20));
+                Assert.True(Driver.Until(() => d.Find<Button>("BtUpload").Text == "Upload from device", 10));
+                Assert.DoesNotContain("complete", d.Find<Label>("LbStatus").Text);
             }
         }
 
@@ -131,6 +148,15 @@ namespace LantaVo.Tests
                 Assert.True(Status(d, "Firmware upgrade is complete."));
                 byte[] received = File.ReadAllBytes(device.File("firmware.bin"));
                 Assert.Equal(data.Concat(Enumerable.Repeat((byte)0xFF, 548)), received);
+
+                // a file gone before it is read: one error box, and the upgrade is over
+                update.PerformClick();
+                File.Delete(firmware);
+                Form box = null;
+                Assert.True(Driver.Until(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != d.Form)) != null, 10));
+                box.Invoke(new MethodInvoker(box.Close));
+                Assert.True(Driver.Until(() => update.Text == "Upgrade", 10));
+                Assert.False(Global.Need2UpgradeFirmware);
             }
             File.Delete(firmware);
         }
@@ -161,6 +187,7 @@ namespace LantaVo.Tests
             {
                 byte[] text = Encoding.ASCII.GetBytes("123456789");
                 Assert.Equal((ushort)0x31C3, d.Call("XMODEM_CRC", text, 9));
+                Assert.Equal((ushort)0x31C3, d.Call("XMODEM_CRC", Encoding.ASCII.GetBytes("1234567890"), 9));
                 Assert.Equal((ushort)0x4B37, d.Call("ModRTU_CRC", text, 9));
             }
         }

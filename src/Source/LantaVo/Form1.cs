@@ -316,11 +316,16 @@ namespace LantaVo
                                 }
                         }
                         Global.Need2UpgradeFirmware = false;
-                        Global.UpgradeFirmwareComplete = true;
+                        Global.UpgradeFirmwareComplete = (ack.Length > 0) && ((byte)ack[ack.Length - 1] == 0x06);
+                        if (!Global.UpgradeFirmwareComplete)
+                        {
+                            close_connection();
+                        }
 
                     }
                     catch (IOException exp)
                     {
+                        close_connection();
                         MessageBox.Show(exp.ToString());
                     }
                 }
@@ -460,7 +465,11 @@ namespace LantaVo
                         }
                     }
                     Global.Need2DownloadConfig = false;
-                    Global.DownloadConfigComplete = true;
+                    Global.DownloadConfigComplete = (ack.Length > 0) && (ack[0] == 0x06);
+                    if (!Global.DownloadConfigComplete)
+                    {
+                        close_connection();
+                    }
 
                 }
                 else
@@ -533,11 +542,11 @@ namespace LantaVo
                                 Thread.Sleep(200);
                                 if (serialPort1.BytesToRead > BUFFER_SIZE + 2)
                                 {
-                                    got_block = 1;
                                     l = 10;
                                     Global.GlobalStatus += ".";
                                     if ((serialPort1.ReadByte() == 0x01) && (serialPort1.ReadByte() == package_number) && (serialPort1.ReadByte() == ((byte)(255 - package_number))))
                                     {
+                                        got_block = 1;
                                         for (int i = 0; i < BUFFER_SIZE; i++)
                                         {
                                             Global.ConfigBuffer[(package_number - 1) * BUFFER_SIZE + i] = (byte)serialPort1.ReadByte();
@@ -585,7 +594,11 @@ namespace LantaVo
                         }
 
                         Global.Need2UploadConfig = false;
-                        Global.UploadConfigComplete = true;
+                        Global.UploadConfigComplete = (block_index == max_block) && (ack.Length > 0) && ((byte)ack[0] == 0x06);
+                        if (!Global.UploadConfigComplete)
+                        {
+                            close_connection();
+                        }
                     }
                     else
                         if ((Global.Need2ReadModbus == true) && (serialPort1.IsOpen == true))
@@ -644,15 +657,16 @@ namespace LantaVo
                                     {
                                         Global.PointDataRead[i + REG] = Global.ReadBuffer[3 + i];
                                     }
+                                    Global.ReadModbusComplete = true;
                                 }
                                 Global.Need2ReadModbus = false;
-                                Global.ReadModbusComplete = true;
                             }
                         }
             }
             catch
             {//no device is connected to the system
-                Global.GlobalStatus = "\r\n Connection Fail. - Please Retry.....";
+                Global.GlobalStatus += "\r\n Connection Fail. - Please Retry.....";
+                close_connection();
             }
 
         }
@@ -849,6 +863,7 @@ namespace LantaVo
             ContextMenuStrip myMenuStrip = new ContextMenuStrip();
             //if we double click datagridview we need to redo EventHandler
             myMenuStrip.ItemClicked += new ToolStripItemClickedEventHandler(TableConfig_ItemClicked);
+            myMenuStrip.Closed += (s, a) => BeginInvoke(new MethodInvoker(myMenuStrip.Dispose));
             myMenuStrip.Items.Clear();
             System.Drawing.Rectangle r;
             r = TableConfig.GetCellDisplayRectangle(e.ColumnIndex, e.RowIndex, true);

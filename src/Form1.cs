@@ -1,432 +1,469 @@
 using System;
-using System.IO.Ports;
-using System.Drawing;
-using System.Drawing.Printing;
 using System.Windows.Forms;
+using System.IO.Ports;
 
 namespace LantaVo
 {
     public partial class Form1 : Form
     {
-        void parse_config_to_data()
+        private byte package_number = System.Convert.ToByte(0);
+        private byte XMODEM_RWC = System.Convert.ToByte('C');
+
+        private String[] BaudRate_Type = new String[] { "9600", "19200", "38400", "57600", "76800", "115200", "128000", "256000", "512000" };
+
+        private String[] Protocol_Type = new String[] { "BACnet", "Modbus" };
+
+        private String[] Input_Type = new String[] { "Drycontact", "Resistor", "Voltage", "Current", "ThermistorType2", "ThermistorType3" };
+        private String[] Output_Type = new String[] { "Current", "Voltage", "24V/0V" };
+        private String[] RsUnit_Type = new String[] { "STOP/RUN", "Normal/Alarm", "mA", "A", "Ohm", "V", "Auto/Man", "OFF/ON", "VA", "Stop/Start", "KWH", "BTU", "PRH", "KW", "Pa", "bar", "PSI", "oC", "oF", "No Unit", "%", "ppm", "mV", "Minute", "Remote/Local", "Hz", "Disable" };
+        private int[] RsUnitID_list = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 19, 20, 29, 48, 53, 55, 56, 62, 64, 95, 98, 96, 124, 72, 115, 27, 255 };
+
+        private String[] Model_Type = new String[] { "N/A", "EXP-4BI", "EXP-4BI1VO", "EXP-4UI", "EXP-4UI1VO", "EXP-4RO", "EXP-4RO1VI", "EXP-4BI-IP", "EXP-4UI-IP", "EXP-4BI1VO-IP", "EXP-4UI1VO-IP", "EXP-4RI", "EXP-4RI-IP", "EXP-4RO-IP", "EXP-8UI8BI", "EXP-8UI8AO", "EXP-8UI8RO", "EXP-16RO", "EXP-16RO-IP", "DDC-44-IO", "RS-01", "RS-02", "TO485", "TO485V2", "HTL", "TM485", "HM485", "EXP-21P", "EXP-37P", "ANALOG2FLOATING", "ANALOG2FLOATING FB", "CONV-4BI-1VO", "CONV-4RO1-VI" };
+        private int[] ModelID_list = new int[] { 0, 1, 2, 4, 5, 6, 7, 9, 10, 11, 12, 13, 14, 15, 20, 21, 22, 23, 24, 30, 31, 40, 41, 42, 50, 60, 61, 70, 71, 80, 82, 3, 8 };
+
+        private int[] pointClickCell = new int[2] { -1, -1 };
+        public Form1()
         {
-            int i = 0;
+            InitializeComponent();
+        }
 
-            int current_index = 0;
+        /// <summary>
+        /// parse the data in datagridview to config buffer
+        /// </summary>
+        private void parse_data_to_config()
+        {
+            int reg_pointer_value = 0;
             int cell_index = 0;
+            int temp_index = string2Code(TableConfig.Rows[3].Cells[2].Value.ToString(), Model_Type);
 
-            LbStatus.Text = Global.ConfigBuffer[0].ToString() + Global.ConfigBuffer[1].ToString() + Global.ConfigBuffer[2].ToString() + Global.ConfigBuffer[3].ToString();
+            Global.ConfigBuffer[0] = byte.Parse(TableConfig.Rows[0].Cells[2].Value.ToString());
+            Global.ConfigBuffer[1] = (byte)string2Code(TableConfig.Rows[1].Cells[2].Value.ToString(), BaudRate_Type);
+            Global.ConfigBuffer[2] = (byte)string2Code(TableConfig.Rows[2].Cells[2].Value.ToString(), Protocol_Type);
+            Global.ConfigBuffer[3] = (byte)index2ID(temp_index, ModelID_list);
+            Uint2Buffer(uint.Parse(TableConfig.Rows[4].Cells[2].Value.ToString()), 4);
+            Global.ConfigBuffer[8] = (byte)TableConfig.Rows[5].Cells[2].Value.ToString().Length;
+            Global.ConfigBuffer[9] = 0;
+            String2Buffer(TableConfig.Rows[5].Cells[2].Value.ToString(), EXP4UIIP, DDC44IO);
+            Global.ConfigBuffer[RS02] = (byte)TableConfig.Rows[6].Cells[2].Value.ToString().Length;
+            Global.ConfigBuffer[THERMOSTAT] = 0;
+            String2Buffer(TableConfig.Rows[6].Cells[2].Value.ToString(), TO485, DDC44IO);
+            Global.ConfigBuffer[72] = (byte)TableConfig.Rows[7].Cells[2].Value.ToString().Length;
+            Global.ConfigBuffer[73] = 0;
+            String2Buffer(TableConfig.Rows[7].Cells[2].Value.ToString(), 74, DDC44IO);
 
-            int x = id2Index(Global.ConfigBuffer[3], ModelID_list);
-            if(x != CbModel.SelectedIndex)
-            {
-                need_load_model = 1;
-                CbModel.SelectedIndex = x;
-                load_default_data();
-            }
-            
-            TableConfig.Rows[0].Cells[2].Value = Global.ConfigBuffer[0].ToString();
-            TableConfig.Rows[1].Cells[2].Value = Code2string(Global.ConfigBuffer[1], BaudRate_Type);
-            TableConfig.Rows[2].Cells[2].Value = Code2string(Global.ConfigBuffer[2], Protocol_Type);
-            TableConfig.Rows[3].Cells[2].Value = Code2string(x, Model_Type);
-            TableConfig.Rows[4].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, 4);
-            TableConfig.Rows[5].Cells[2].Value = Buffer2String(10, DDC44IO);
-            TableConfig.Rows[6].Cells[2].Value = Buffer2String(TO485, DDC44IO);
-            TableConfig.Rows[7].Cells[2].Value = Buffer2String(74, DDC44IO);
-
-            // Fast Access Region
-            current_index = 104;
+            reg_pointer_value = 104;
             cell_index = 8;
-            if ((Global.ConfigBuffer[3] == 1) || (Global.ConfigBuffer[3] == 2) || (Global.ConfigBuffer[3] == 3) || (Global.ConfigBuffer[3] == 9) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == 0))
-            {
-                for (i = 0; i < 4; i++)
-                {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
 
-                    current_index += 36;
+            if (Global.ConfigBuffer[3] == 1 || Global.ConfigBuffer[3] == 2 || Global.ConfigBuffer[3] == 3 || Global.ConfigBuffer[3] == 9 || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == 0)
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
+                    cell_index += 4;
+
+                }
+            }
+
+            if (Global.ConfigBuffer[3] == EXP8UI8BI)
+            {
+                for (int i = 0; i < 8; i++)
+                {
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
                     cell_index += 4;
                 }
             }
 
-            // Fast Access Region
-            if (Global.ConfigBuffer[3] == 20)
+            #region ANALOG2FLOATING
+            if (Global.ConfigBuffer[3] == 7 || Global.ConfigBuffer[3] == 8 || Global.ConfigBuffer[3] == ANALOG2FLOATING)
             {
-                for (i = 0; i < 8; i++)
-                {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-
-                    current_index += 36;
-                    cell_index += 4;
-                }
-            }
-
-            // UI
-
-            if ((Global.ConfigBuffer[3] == 7) || (Global.ConfigBuffer[3] == 8) || (Global.ConfigBuffer[3] == ANALOG2FLOATING))
-            {
-                TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Input_Type);
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                TableConfig.Rows[cell_index + 6].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-                TableConfig.Rows[cell_index + 7].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 48);
-                TableConfig.Rows[cell_index + 8].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 52);
-
-                current_index += 56;
+                String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Input_Type);  // Analog Input_Type
+                Global.ConfigBuffer[reg_pointer_value + 35] = (byte)int.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);			// Analog in limit low
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);			// Analog in limit high
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 6].Cells[2].Value.ToString()), reg_pointer_value + 44);			// Analog in left limit                                                                                                      
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 7].Cells[2].Value.ToString()), reg_pointer_value + 48);         // Analog in right limit
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 8].Cells[2].Value.ToString()), reg_pointer_value + 52);
+                reg_pointer_value += 56;
                 cell_index += 9;
             }
+            #endregion
 
-            // UI
-
-            if ((Global.ConfigBuffer[3] == 4) || (Global.ConfigBuffer[3] == 5) || (Global.ConfigBuffer[3] == EXP4UIIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP) || (Global.ConfigBuffer[3] == 0) || (Global.ConfigBuffer[3] == TM485) || (Global.ConfigBuffer[3] == HM485) || (Global.ConfigBuffer[3] == EXP4RI) || (Global.ConfigBuffer[3] == EXP4RIIP))
+            #region AI
+            if (Global.ConfigBuffer[3] == 4 || Global.ConfigBuffer[3] == 5 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == 0 || Global.ConfigBuffer[3] == TM485 || Global.ConfigBuffer[3] == HM485 || Global.ConfigBuffer[3] == EXP4RI || Global.ConfigBuffer[3] == EXP4RIIP)
             {
-                for (i = 0; i < 4; i++)
+                for (int i = 0; i < 4; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Input_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 6].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-                    TableConfig.Rows[cell_index + 7].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 48);
-                    TableConfig.Rows[cell_index + 8].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 52);
-
-                    current_index += 56;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Input_Type);  // Analog Input_Type
+                    Global.ConfigBuffer[reg_pointer_value + 35] = (byte)int.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);			// Analog in limit low
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);			// Analog in limit high
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 6].Cells[2].Value.ToString()), reg_pointer_value + 44);			// Analog in left limit                                                                                                      
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 7].Cells[2].Value.ToString()), reg_pointer_value + 48);         // Analog in right limit
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 8].Cells[2].Value.ToString()), reg_pointer_value + 52);
+                    reg_pointer_value += 56;
                     cell_index += 9;
                 }
             }
 
-            if ((Global.ConfigBuffer[3] == EXP8UI8BI) || (Global.ConfigBuffer[3] == EXP8UI8AO) || (Global.ConfigBuffer[3] == EXP8UI8RO))
+            #endregion
+            if (Global.ConfigBuffer[3] == EXP8UI8BI || Global.ConfigBuffer[3] == EXP8UI8AO || Global.ConfigBuffer[3] == EXP8UI8RO)
             {
-                for (i = 0; i < 8; i++)
+                for (int i = 0; i < 8; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Input_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 6].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-                    TableConfig.Rows[cell_index + 7].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 48);
-                    TableConfig.Rows[cell_index + 8].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 52);
-
-                    current_index += 56;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Input_Type);  // Analog Input_Type
+                    Global.ConfigBuffer[reg_pointer_value + 35] = (byte)int.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);			// Analog in limit low
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);			// Analog in limit high
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 6].Cells[2].Value.ToString()), reg_pointer_value + 44);			// Analog in left limit                                                                                                      
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 7].Cells[2].Value.ToString()), reg_pointer_value + 48);         // Analog in right limit
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 8].Cells[2].Value.ToString()), reg_pointer_value + 52);
+                    reg_pointer_value += 56;
                     cell_index += 9;
                 }
             }
-
-            if ((Global.ConfigBuffer[3] == ANALOG2FLOATING))
+            #region ANALOG2 FLOATING
+            if (Global.ConfigBuffer[3] == ANALOG2FLOATING)
             {
-                for (i = 0; i < 2; i++)
+                for (int i = 0; i < 2; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
+                    cell_index += 4;
+                }
+            }
+            #endregion
 
-                    current_index += 36;
+            #region RO
+            if (Global.ConfigBuffer[3] == 6 || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == 7 || Global.ConfigBuffer[3] == 8 || Global.ConfigBuffer[3] == 0)
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
+                    cell_index += 4;
+                }
+            }
+            #endregion
+            if (Global.ConfigBuffer[3] == EXP8UI8RO)
+            {
+                for (int i = 0; i < 8; i++)
+                {
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
                     cell_index += 4;
                 }
             }
 
-            // DO 
-            if ((Global.ConfigBuffer[3] == 6) || (Global.ConfigBuffer[3] == EXP4ROIP) || (Global.ConfigBuffer[3] == 7) || (Global.ConfigBuffer[3] == 8) || (Global.ConfigBuffer[3] == 0))
+            #region Convertor Model: EXP-4BI1VO
+            if (Global.ConfigBuffer[3] == 2 || Global.ConfigBuffer[3] == 3 || Global.ConfigBuffer[3] == 5 || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP)
             {
-                for (i = 0; i < 4; i++)
-                {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-
-                    current_index += 36;
-                    cell_index += 4;
-                }
-            }
-
-            // DO 
-            if ((Global.ConfigBuffer[3] == EXP8UI8RO))
-            {
-                for (i = 0; i < 8; i++)
-                {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-
-                    current_index += 36;
-                    cell_index += 4;
-                }
-            }
-
-            if ((Global.ConfigBuffer[3] == 2) || (Global.ConfigBuffer[3] == 3) || (Global.ConfigBuffer[3] == 5) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP))
-            {
-                TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Output_Type);
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-
-                current_index += 44;
+                String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Output_Type);
+                Global.ConfigBuffer[reg_pointer_value + 35] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                reg_pointer_value += 44;
                 cell_index += 6;
             }
 
-            if ((Global.ConfigBuffer[3] == 0))
-            {
-                for (i = 0; i < 4; i++)
-                {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Output_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
+            #endregion
 
-                    current_index += 44;
+            #region Thermostat
+            if (Global.ConfigBuffer[3] == 0)
+	        {
+		        for (int i = 0; i < 4; i++)
+		        {
+			        String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+			        Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+			        Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Output_Type);
+			        Global.ConfigBuffer[reg_pointer_value + 35] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+			        Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);
+			        Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);
+			        reg_pointer_value += 44; 
+			        cell_index += 6;
+                }
+            }
+            #endregion
+
+            #region EXP8UI8AO
+            if (Global.ConfigBuffer[3] == EXP8UI8AO)
+            {
+                for (int i = 0; i < 8; i++)
+                {
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Output_Type);
+                    Global.ConfigBuffer[reg_pointer_value + 35] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                    reg_pointer_value += 44;
                     cell_index += 6;
                 }
             }
+            #endregion
 
-            if ((Global.ConfigBuffer[3] == 21))
+            #region THERMOSTAT
+            if (Global.ConfigBuffer[3] == 0)
             {
-                for (i = 0; i < 8; i++)
+                for (int i = 0; i < 4; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Output_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-
-                    current_index += 44;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 44);
+                    reg_pointer_value += 48;
                     cell_index += 6;
                 }
             }
+            #endregion
 
-            // AO
+            #region ANALOG2FLOATING
 
-            if ((Global.ConfigBuffer[3] == 0))
+            if(Global.ConfigBuffer[3] == ANALOG2FLOATING)
             {
-                for (i = 0; i < 4; i++)
-                {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-
-                    current_index += 48;
-                    cell_index += 6;
-                }
-            }
-
-            if ((Global.ConfigBuffer[3] == ANALOG2FLOATING))
-            {
-                TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-
-                current_index += 48;
+                String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 44);
+                reg_pointer_value += 48;
                 cell_index += 6;
             }
+            #endregion
 
-            if ((Global.ConfigBuffer[3] == RS01))
+            #region RS-01
+            if (Global.ConfigBuffer[3] == RS01)
             {
-                for (i = 0; i < 32; i++)
+                for (int i = 0; i < 32; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Code2string(id2Index(BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32), RsUnitID_list), RsUnit_Type);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-
-                    current_index += 48;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer((ushort)index2ID(string2Code(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString(), RsUnit_Type), RsUnitID_list), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 44);
+                    reg_pointer_value += 48;
                     cell_index += 6;
                 }
-
-                TableConfig.Rows[cell_index].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, current_index + 0);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, current_index + 4);
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = Buffer2String(current_index + 8, 32);
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = Buffer2String(current_index + 40, 32);
-                TableConfig.Rows[cell_index + 4].Cells[2].Value = Buffer2String(current_index + 72, 32);
-                TableConfig.Rows[cell_index + 5].Cells[2].Value = Buffer2String(current_index + 104, 32);
-                TableConfig.Rows[cell_index + 6].Cells[2].Value = Global.ConfigBuffer[current_index + 136].ToString();
-                TableConfig.Rows[cell_index + 7].Cells[2].Value = Global.ConfigBuffer[current_index + 137].ToString();
-                TableConfig.Rows[cell_index + 8].Cells[2].Value = Global.ConfigBuffer[current_index + 138].ToString();
-                TableConfig.Rows[cell_index + 9].Cells[2].Value = Global.ConfigBuffer[current_index + 139].ToString();
-                TableConfig.Rows[cell_index + 10].Cells[2].Value = Global.ConfigBuffer[current_index + 140].ToString();
-
-                current_index += 144;
+                
+                Uint2Buffer(uint.Parse(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString()), reg_pointer_value);
+                Uint2Buffer(uint.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 4);
+                String2Buffer(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), reg_pointer_value + 8, 32);
+                String2Buffer(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString(), reg_pointer_value + 40, 32);
+                String2Buffer(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString(), reg_pointer_value + 72, 32);
+                String2Buffer(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString(), reg_pointer_value + 104, 32);
+                Global.ConfigBuffer[reg_pointer_value + 136] = byte.Parse(TableConfig.Rows[cell_index + 6].Cells[2].Value.ToString());
+                Global.ConfigBuffer[reg_pointer_value + 137] = byte.Parse(TableConfig.Rows[cell_index + 7].Cells[2].Value.ToString());
+                Global.ConfigBuffer[reg_pointer_value + 138] = byte.Parse(TableConfig.Rows[cell_index + 8].Cells[2].Value.ToString());
+                Global.ConfigBuffer[reg_pointer_value + 139] = byte.Parse(TableConfig.Rows[cell_index + 9].Cells[2].Value.ToString());
+                Global.ConfigBuffer[reg_pointer_value + 140] = byte.Parse(TableConfig.Rows[cell_index + 10].Cells[2].Value.ToString());
+                reg_pointer_value += 144;
                 cell_index += 10;
             }
+            #endregion
 
-            if ((Global.ConfigBuffer[3] == RS02))
+            #region RS-02
+            if (Global.ConfigBuffer[3] == RS02)
             {
-                for (i = 0; i < 32; i++)
+                for (int i = 0; i < 32; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Code2string(id2Index(BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32), RsUnitID_list), RsUnit_Type);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-
-                    current_index += 48;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer((ushort)index2ID(string2Code(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString(), RsUnit_Type), RsUnitID_list), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 44);
+                    reg_pointer_value += 48;
                     cell_index += 6;
                 }
-
-                TableConfig.Rows[cell_index].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, current_index + 0);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, current_index + 4);
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = Buffer2String(current_index + 8, 32);
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = Buffer2String(current_index + 40, 32);
-                TableConfig.Rows[cell_index + 4].Cells[2].Value = Global.ConfigBuffer[current_index + 72].ToString();
-                TableConfig.Rows[cell_index + 5].Cells[2].Value = Global.ConfigBuffer[current_index + 73].ToString();
-
-                current_index += 76;
+                Uint2Buffer(uint.Parse(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString()), reg_pointer_value);
+                Uint2Buffer(uint.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 4);
+                String2Buffer(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), reg_pointer_value + 8, 32);
+                String2Buffer(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString(), reg_pointer_value + 40, 32);
+                Global.ConfigBuffer[reg_pointer_value + 72] = byte.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString());
+                Global.ConfigBuffer[reg_pointer_value + 73] = byte.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString());
+                reg_pointer_value += 76;
                 cell_index += 6;
             }
+            #endregion
 
-            if ((Global.ConfigBuffer[3] == THERMOSTAT))
+            #region Thermostat
+            if (Global.ConfigBuffer[3] == THERMOSTAT)
             {
-                for (i = 0; i < 16; i++)
+                for (int i = 0; i < 16; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = tableModbus.Rows[i].Cells[3].Value.ToString();
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32).ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-
-                    current_index += 48;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString()); 
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 44);
+                    reg_pointer_value += 48;
                     cell_index += 6;
                 }
-
-                TableConfig.Rows[cell_index].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, current_index + 0);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, current_index + 4);
-
-                current_index += 8;
-                cell_index += 2;
+                Uint2Buffer(uint.Parse(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString()), reg_pointer_value);
+                Uint2Buffer(uint.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 4);
+                reg_pointer_value += 8;
+                cell_index += 4;
             }
+            #endregion
 
-
-            if ((Global.ConfigBuffer[3] == 9) || (Global.ConfigBuffer[3] == EXP4UIIP) || (Global.ConfigBuffer[3] == EXP4RIIP) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP) || (Global.ConfigBuffer[3] == EXP4ROIP))
-            {
-                TableConfig.Rows[cell_index].Cells[2].Value = Global.ConfigBuffer[current_index + 0] + "." + Global.ConfigBuffer[current_index + 1] + "." + Global.ConfigBuffer[current_index + 2] + "." + Global.ConfigBuffer[current_index + 3];
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 4] + "." + Global.ConfigBuffer[current_index + 5] + "." + Global.ConfigBuffer[current_index + 6] + "." + Global.ConfigBuffer[current_index + 7];
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 8] + "." + Global.ConfigBuffer[current_index + 9] + "." + Global.ConfigBuffer[current_index + 10] + "." + Global.ConfigBuffer[current_index + 11];
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 12].ToString("X2") + ":" + Global.ConfigBuffer[current_index + 13].ToString("X2") + ":" + Global.ConfigBuffer[current_index + 14].ToString("X2") + ":" + Global.ConfigBuffer[current_index + 15].ToString("X2") + ":" + Global.ConfigBuffer[current_index + 16].ToString("X2") + ":" + Global.ConfigBuffer[current_index + 17].ToString("X2");
-                TableConfig.Rows[cell_index + 4].Cells[2].Value = Buffer2String(current_index + 20, 20);
+            #region QK-DDC-Controller
+            if (Global.ConfigBuffer[3] == 9 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4RIIP 
+                || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP)
+            {// device IP
+                String[] temp_IP = TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString().Split('.');
+                Global.ConfigBuffer[reg_pointer_value + 0] = byte.Parse(temp_IP[0]);
+                Global.ConfigBuffer[reg_pointer_value + 1] = byte.Parse(temp_IP[1]);
+                Global.ConfigBuffer[reg_pointer_value + 2] = byte.Parse(temp_IP[2]);
+                Global.ConfigBuffer[reg_pointer_value + 3] = byte.Parse(temp_IP[3]);
+                // device netmask
+                String[] temp_netmask = TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString().Split('.');
+                Global.ConfigBuffer[reg_pointer_value + 4] = byte.Parse(temp_netmask[0]);
+                Global.ConfigBuffer[reg_pointer_value + 5] = byte.Parse(temp_netmask[1]);
+                Global.ConfigBuffer[reg_pointer_value + 6] = byte.Parse(temp_netmask[2]);
+                Global.ConfigBuffer[reg_pointer_value + 7] = byte.Parse(temp_netmask[3]);
+                // gateway
+                String[] temp_gateway = TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString().Split('.');
+                Global.ConfigBuffer[reg_pointer_value + 8] = byte.Parse(temp_gateway[0]);
+                Global.ConfigBuffer[reg_pointer_value + 9] = byte.Parse(temp_gateway[1]);
+                Global.ConfigBuffer[reg_pointer_value + 10] = byte.Parse(temp_gateway[2]);
+                Global.ConfigBuffer[reg_pointer_value + 11] = byte.Parse(temp_gateway[3]);
+                // mac address
+                String[] temp_mac = TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString().Split(':');
+                Global.ConfigBuffer[reg_pointer_value + 12] = Convert.ToByte(temp_mac[0], 16);
+                Global.ConfigBuffer[reg_pointer_value + 13] = Convert.ToByte(temp_mac[1], 16);
+                Global.ConfigBuffer[reg_pointer_value + 14] = Convert.ToByte(temp_mac[2], 16);
+                Global.ConfigBuffer[reg_pointer_value + 15] = Convert.ToByte(temp_mac[3], 16);
+                Global.ConfigBuffer[reg_pointer_value + 16] = Convert.ToByte(temp_mac[4], 16);
+                Global.ConfigBuffer[reg_pointer_value + 17] = Convert.ToByte(temp_mac[5], 16);
+                // server
+                String2Buffer(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString(), reg_pointer_value + 20, 20);
             }
+            #endregion
 
-            if ((Global.ConfigBuffer[3] == HTL))
+            if (Global.ConfigBuffer[3] == HTL)
             {
-                for (i = 0; i < 3; i++)
+                for (int i = 0; i < 3; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Code2string(id2Index(BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32), RsUnitID_list), RsUnit_Type);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Input_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 6].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-                    TableConfig.Rows[cell_index + 7].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 48);
-                    TableConfig.Rows[cell_index + 8].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 52);
-
-                    current_index += 56;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);	                                                                                                      
+                    Word2Buffer((ushort)index2ID(string2Code(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString(), RsUnit_Type), RsUnitID_list), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Input_Type);  // Analog Input_Type
+                    Global.ConfigBuffer[reg_pointer_value + 35] = (byte)int.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);			// Analog in limit low
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);			// Analog in limit high
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 6].Cells[2].Value.ToString()), reg_pointer_value + 44);			// Analog in left limit                                                                                                      
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 7].Cells[2].Value.ToString()), reg_pointer_value + 48);         // Analog in right limit
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 8].Cells[2].Value.ToString()), reg_pointer_value + 52);
+                    reg_pointer_value += 56;
                     cell_index += 9;
                 }
 
-                for (i = 0; i < 8; i++)
+                for (int i = 0; i < 8; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-
-                    current_index += 36;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
                     cell_index += 4;
+
                 }
 
-                TableConfig.Rows[cell_index].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 0);
-                TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 4);
-                TableConfig.Rows[cell_index + 2].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 8);
-                TableConfig.Rows[cell_index + 3].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 12);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString()), reg_pointer_value);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 4);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString()), reg_pointer_value + 8);
+                Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString()), reg_pointer_value + 12);
             }
 
-            // 新4DIAO/21P/37P
-            if ((Global.ConfigBuffer[3] == EXP21P) || (Global.ConfigBuffer[3] == EXP37P))
+            if (Global.ConfigBuffer[3] == EXP21P || Global.ConfigBuffer[3] == EXP37P)
             {
-                int DOPort_N = 8;
+                int output_number = 8;
                 if (Global.ConfigBuffer[3] == EXP37P)
                 {
-                    DOPort_N = 16;
+                    output_number = 16;
                 }
-                for (i = 0; i < 3; i++)
+                #region AI
+                for (int i = 0; i < 3; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Input_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-                    TableConfig.Rows[cell_index + 6].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 44);
-                    TableConfig.Rows[cell_index + 7].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 48);
-                    TableConfig.Rows[cell_index + 8].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 52);
-
-                    current_index += 56;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Input_Type);  // Analog Input_Type
+                    Global.ConfigBuffer[reg_pointer_value + 35] = (byte)int.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);			// Analog in limit low
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);			// Analog in limit high
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 6].Cells[2].Value.ToString()), reg_pointer_value + 44);			// Analog in left limit                                                                                                      
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 7].Cells[2].Value.ToString()), reg_pointer_value + 48);         // Analog in right limit
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 8].Cells[2].Value.ToString()), reg_pointer_value + 52);
+                    reg_pointer_value += 56;
                     cell_index += 9;
                 }
+                #endregion
 
-                for (i = 0; i < DOPort_N; i++)
+                for (int i = 0; i < output_number; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-
-                    current_index += 36;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
                     cell_index += 4;
+
                 }
 
-                for (i = 0; i < 2; i++)
+                #region AO
+                for (int i = 0; i < 2; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Code2string(Global.ConfigBuffer[current_index + 34], Output_Type);
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 35].ToString();
-                    TableConfig.Rows[cell_index + 4].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 36);
-                    TableConfig.Rows[cell_index + 5].Cells[2].Value = BitConverter.ToSingle(Global.ConfigBuffer, current_index + 40);
-
-                    current_index += 44;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
+                    Global.ConfigBuffer[reg_pointer_value + 34] = (byte)string2Code(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString(), Output_Type);
+                    Global.ConfigBuffer[reg_pointer_value + 35] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 4].Cells[2].Value.ToString()), reg_pointer_value + 36);
+                    Float2Buffer(float.Parse(TableConfig.Rows[cell_index + 5].Cells[2].Value.ToString()), reg_pointer_value + 40);
+                    reg_pointer_value += 44;
                     cell_index += 6;
                 }
+                #endregion
 
-                for (i = 0; i < DOPort_N; i++)
+                for (int i = 0; i < output_number; i++)
                 {
-                    TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
-                    TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 32].ToString();
-                    TableConfig.Rows[cell_index + 2].Cells[2].Value = Global.ConfigBuffer[current_index + 33].ToString();
-                    TableConfig.Rows[cell_index + 3].Cells[2].Value = Global.ConfigBuffer[current_index + 34].ToString();
-
-                    current_index += 36;
+                    String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
+                    Global.ConfigBuffer[reg_pointer_value + 32] = byte.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString());		// Dout_polarity
+                    Global.ConfigBuffer[reg_pointer_value + 33] = byte.Parse(TableConfig.Rows[cell_index + 2].Cells[2].Value.ToString());       // Dout_holdoff 
+                    Global.ConfigBuffer[reg_pointer_value + 34] = byte.Parse(TableConfig.Rows[cell_index + 3].Cells[2].Value.ToString());      // Dout_bypass 
+                    reg_pointer_value += 36;
                     cell_index += 4;
                 }
             }
+
         }
+        
     }
 }

@@ -18,18 +18,18 @@ namespace LantaVo {
             this.SystemTap = new System.Windows.Forms.TabControl ();
             this.tabModbus = new System.Windows.Forms.TabPage ();
             this.tableModbus = new System.Windows.Forms.DataGridView ();
-            this.MBClNo = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.MBClId = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.MBClDataType = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.MBClDataName = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.ClValue = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.MBClUnit = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
+            this.MBClNo = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.MBClId = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.MBClDataType = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.MBClDataName = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.ClValue = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.MBClUnit = new System.Windows.Forms.DataGridViewTextBoxColumn ();
             this.tabConfig = new System.Windows.Forms.TabPage ();
             this.TableConfig = new System.Windows.Forms.DataGridView ();
-            this.TbConfigClSTT = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.TbConfigClDescription = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.TbConfigClValue = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.TbConfigClNote = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
+            this.TbConfigClSTT = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.TbConfigClDescription = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.TbConfigClValue = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.TbConfigClNote = new System.Windows.Forms.DataGridViewTextBoxColumn ();
             this.tabFirmware = new System.Windows.Forms.TabPage ();
             this.TbStatus = new System.Windows.Forms.TextBox ();
             this.groupBox2 = new System.Windows.Forms.GroupBox ();
@@ -53,11 +53,11 @@ namespace LantaVo {
             this.label4 = new System.Windows.Forms.Label ();
             this.tabBacnet = new System.Windows.Forms.TabPage ();
             this.TableBacnet = new System.Windows.Forms.DataGridView ();
-            this.BNClNo = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.BNClObjectID = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.BNClObjectDescription = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.dataGridViewTextBoxColumn1 = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
-            this.BNClUnit = ( (System.Windows.Forms.DataGridViewTextBoxColumn) (new System.Windows.Forms.DataGridViewTextBoxColumn ()) );
+            this.BNClNo = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.BNClObjectID = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.BNClObjectDescription = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn ();
+            this.BNClUnit = new System.Windows.Forms.DataGridViewTextBoxColumn ();
             this.dataGridView2 = new System.Windows.Forms.DataGridView ();
             this.progressBar1 = new System.Windows.Forms.ProgressBar ();
             this.BtDownload = new System.Windows.Forms.Button ();
@@ -90,7 +90,7 @@ namespace LantaVo {
             this.SystemTap.Controls.Add (this.tabModbus);
             this.SystemTap.Controls.Add (this.tabBacnet);
             this.SystemTap.Controls.Add (this.tabConfig);
-            this.SystemTap.Location = new System.Drawing.Point (EXP4UI1VOIP, EXP4UI1VOIP);
+            this.SystemTap.Location = new System.Drawing.Point (12, 12);
             this.SystemTap.Name = "SystemTap";
             this.SystemTap.SelectedIndex = 0;
             this.SystemTap.Size = new System.Drawing.Size (650, 374);
@@ -100,7 +100,7 @@ namespace LantaVo {
             // 
             this.tabModbus.BackColor = System.Drawing.Color.LightSkyBlue;
             this.tabModbus.Controls.Add (this.tableModbus);
-            this.tabModbus.Location = new System.Drawing.Point (4, EXP8UI8RO);
+            this.tabModbus.Location = new System.Drawing.Point (4, 22);
             this.tabModbus.Name = "tabModbus";
             this.tabModbus.Padding = new System.Windows.Forms.Padding (3);
             this.tabModbus.Size = new System.Drawing.Size (642, 348);
@@ -133,7 +133,7 @@ namespace LantaVo {
             this.MBClNo.HeaderText = "No";
             this.MBClNo.Name = "MBClNo";
             this.MBClNo.ReadOnly = true;
-            this.MBClNo.Width = HTL;
+            this.MBClNo.Width = 50;
             // 
             // MBClId
             // 
@@ -147,7 +147,7 @@ namespace LantaVo {
             this.MBClDataType.HeaderText = "Data Type";
             this.MBClDataType.Name = "MBClDataType";
             this.MBClDataType.ReadOnly = true;
-            this.MBClDataType.Width = ANALOG2FLOATING;
+            this.MBClDataType.Width = 80;
             // 
             // MBClDataName
             // 
@@ -161,7 +161,7 @@ namespace LantaVo {
             this.ClValue.HeaderText = "Value";
             this.ClValue.Name = "ClValue";
             this.ClValue.ReadOnly = true;
-            this.ClValue.Width = ANALOG2FLOATING;
+            this.ClValue.Width = 80;
             // 
             // MBClUnit
             // 
@@ -173,7 +173,7 @@ namespace LantaVo {
             // 
             this.tabConfig.BackColor = System.Drawing.Color.LightSkyBlue;
             this.tabConfig.Controls.Add (this.TableConfig);
-            this.tabConfig.Location = new System.Drawing.Point (4, EXP8UI8RO);
+            this.tabConfig.Location = new System.Drawing.Point (4, 22);
             this.tabConfig.Name = "tabConfig";
             this.tabConfig.Padding = new System.Windows.Forms.Padding (3);
             this.tabConfig.Size = new System.Drawing.Size (642, 348);
@@ -202,7 +202,7 @@ namespace LantaVo {
             this.TbConfigClSTT.HeaderText = "No.";
             this.TbConfigClSTT.Name = "TbConfigClSTT";
             this.TbConfigClSTT.ReadOnly = true;
-            this.TbConfigClSTT.Width = HTL;
+            this.TbConfigClSTT.Width = 50;
             // 
             // TbConfigClDescription
             // 
@@ -231,7 +231,7 @@ namespace LantaVo {
             this.tabFirmware.Controls.Add (this.groupBox2);
             this.tabFirmware.Controls.Add (this.groupBox6);
             this.tabFirmware.Controls.Add (this.groupBox1);
-            this.tabFirmware.Location = new System.Drawing.Point (4, EXP8UI8RO);
+            this.tabFirmware.Location = new System.Drawing.Point (4, 22);
             this.tabFirmware.Name = "tabFirmware";
             this.tabFirmware.Size = new System.Drawing.Size (642, 348);
             this.tabFirmware.TabIndex = 2;
@@ -239,12 +239,12 @@ namespace LantaVo {
             // 
             // TbStatus
             // 
-            this.TbStatus.Location = new System.Drawing.Point (EXP4RIIP, 202);
+            this.TbStatus.Location = new System.Drawing.Point (14, 202);
             this.TbStatus.Multiline = true;
             this.TbStatus.Name = "TbStatus";
             this.TbStatus.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.TbStatus.Size = new System.Drawing.Size (620, 131);
-            this.TbStatus.TabIndex = EXP4RI;
+            this.TbStatus.TabIndex = 13;
             // 
             // groupBox2
             // 
@@ -253,10 +253,10 @@ namespace LantaVo {
             this.groupBox2.Controls.Add (this.BtUpdate);
             this.groupBox2.Controls.Add (this.BtBrowseFile);
             this.groupBox2.Controls.Add (this.TbSourceFile);
-            this.groupBox2.Location = new System.Drawing.Point (EXP4RIIP, 131);
+            this.groupBox2.Location = new System.Drawing.Point (14, 131);
             this.groupBox2.Name = "groupBox2";
             this.groupBox2.Size = new System.Drawing.Size (620, 65);
-            this.groupBox2.TabIndex = EXP4UIIP;
+            this.groupBox2.TabIndex = 10;
             this.groupBox2.TabStop = false;
             this.groupBox2.Text = "Firmware upgrade";
             // 
@@ -265,14 +265,14 @@ namespace LantaVo {
             this.LbFirmware.AutoSize = true;
             this.LbFirmware.Location = new System.Drawing.Point (9, 47);
             this.LbFirmware.Name = "LbFirmware";
-            this.LbFirmware.Size = new System.Drawing.Size (169, EXP4RI);
+            this.LbFirmware.Size = new System.Drawing.Size (169, 13);
             this.LbFirmware.TabIndex = 7;
             this.LbFirmware.Text = "Please select firmware to upgrade!";
             // 
             // BtUpdate
             // 
             this.BtUpdate.BackColor = System.Drawing.Color.Tomato;
-            this.BtUpdate.Location = new System.Drawing.Point (502, EXP4RIIP);
+            this.BtUpdate.Location = new System.Drawing.Point (502, 14);
             this.BtUpdate.Name = "BtUpdate";
             this.BtUpdate.Size = new System.Drawing.Size (112, 26);
             this.BtUpdate.TabIndex = 6;
@@ -282,7 +282,7 @@ namespace LantaVo {
             // 
             // BtBrowseFile
             // 
-            this.BtBrowseFile.Location = new System.Drawing.Point (462, EXP4RIIP);
+            this.BtBrowseFile.Location = new System.Drawing.Point (462, 14);
             this.BtBrowseFile.Name = "BtBrowseFile";
             this.BtBrowseFile.Size = new System.Drawing.Size (34, 26);
             this.BtBrowseFile.TabIndex = 1;
@@ -292,9 +292,9 @@ namespace LantaVo {
             // 
             // TbSourceFile
             // 
-            this.TbSourceFile.Location = new System.Drawing.Point (9, EXP8UI8BI);
+            this.TbSourceFile.Location = new System.Drawing.Point (9, 20);
             this.TbSourceFile.Name = "TbSourceFile";
-            this.TbSourceFile.Size = new System.Drawing.Size (447, EXP8UI8BI);
+            this.TbSourceFile.Size = new System.Drawing.Size (447, 20);
             this.TbSourceFile.TabIndex = 0;
             // 
             // groupBox6
@@ -304,16 +304,16 @@ namespace LantaVo {
             this.groupBox6.Controls.Add (this.BtLoadConfig);
             this.groupBox6.Controls.Add (this.BtSaveConfig);
             this.groupBox6.Controls.Add (this.TbConfigFile);
-            this.groupBox6.Location = new System.Drawing.Point (EXP4RIIP, 66);
+            this.groupBox6.Location = new System.Drawing.Point (14, 66);
             this.groupBox6.Name = "groupBox6";
             this.groupBox6.Size = new System.Drawing.Size (620, 59);
-            this.groupBox6.TabIndex = EXP4UI1VOIP;
+            this.groupBox6.TabIndex = 12;
             this.groupBox6.TabStop = false;
             this.groupBox6.Text = "Backup / Restore configurators from file";
             // 
             // btBrowseConfig
             // 
-            this.btBrowseConfig.Location = new System.Drawing.Point (425, EXP8UI8AO);
+            this.btBrowseConfig.Location = new System.Drawing.Point (425, 21);
             this.btBrowseConfig.Name = "btBrowseConfig";
             this.btBrowseConfig.Size = new System.Drawing.Size (34, 26);
             this.btBrowseConfig.TabIndex = 7;
@@ -323,7 +323,7 @@ namespace LantaVo {
             // 
             // BtLoadConfig
             // 
-            this.BtLoadConfig.Location = new System.Drawing.Point (545, EXP8UI8BI);
+            this.BtLoadConfig.Location = new System.Drawing.Point (545, 20);
             this.BtLoadConfig.Name = "BtLoadConfig";
             this.BtLoadConfig.Size = new System.Drawing.Size (69, 29);
             this.BtLoadConfig.TabIndex = 6;
@@ -333,7 +333,7 @@ namespace LantaVo {
             // 
             // BtSaveConfig
             // 
-            this.BtSaveConfig.Location = new System.Drawing.Point (467, EXP8UI8BI);
+            this.BtSaveConfig.Location = new System.Drawing.Point (467, 20);
             this.BtSaveConfig.Name = "BtSaveConfig";
             this.BtSaveConfig.Size = new System.Drawing.Size (72, 29);
             this.BtSaveConfig.TabIndex = 6;
@@ -345,7 +345,7 @@ namespace LantaVo {
             // 
             this.TbConfigFile.Location = new System.Drawing.Point (6, 25);
             this.TbConfigFile.Name = "TbConfigFile";
-            this.TbConfigFile.Size = new System.Drawing.Size (413, EXP8UI8BI);
+            this.TbConfigFile.Size = new System.Drawing.Size (413, 20);
             this.TbConfigFile.TabIndex = 0;
             // 
             // groupBox1
@@ -358,10 +358,10 @@ namespace LantaVo {
             this.groupBox1.Controls.Add (this.label2);
             this.groupBox1.Controls.Add (this.label3);
             this.groupBox1.Controls.Add (this.label4);
-            this.groupBox1.Location = new System.Drawing.Point (EXP4RIIP, EXP4RI);
+            this.groupBox1.Location = new System.Drawing.Point (14, 13);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new System.Drawing.Size (625, 47);
-            this.groupBox1.TabIndex = EXP4RIIP;
+            this.groupBox1.TabIndex = 14;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "Connection";
             // 
@@ -370,16 +370,16 @@ namespace LantaVo {
             this.CbModel.FormattingEnabled = true;
             this.CbModel.Location = new System.Drawing.Point (490, 19);
             this.CbModel.Name = "CbModel";
-            this.CbModel.Size = new System.Drawing.Size (130, EXP8UI8AO);
-            this.CbModel.TabIndex = EXP4UIIP;
+            this.CbModel.Size = new System.Drawing.Size (130, 21);
+            this.CbModel.TabIndex = 10;
             this.CbModel.SelectedIndexChanged += new System.EventHandler (this.CbModel_SelectedIndexChanged);
             // 
             // label5
             // 
             this.label5.AutoSize = true;
-            this.label5.Location = new System.Drawing.Point (445, EXP8UI8RO);
+            this.label5.Location = new System.Drawing.Point (445, 22);
             this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size (39, EXP4RI);
+            this.label5.Size = new System.Drawing.Size (39, 13);
             this.label5.TabIndex = 9;
             this.label5.Text = "Model:";
             // 
@@ -387,7 +387,7 @@ namespace LantaVo {
             // 
             this.TbAddress.Location = new System.Drawing.Point (374, 19);
             this.TbAddress.Name = "TbAddress";
-            this.TbAddress.Size = new System.Drawing.Size (63, EXP8UI8BI);
+            this.TbAddress.Size = new System.Drawing.Size (63, 20);
             this.TbAddress.TabIndex = 8;
             this.TbAddress.Text = "1";
             // 
@@ -406,7 +406,7 @@ namespace LantaVo {
             "512000"} );
             this.CbBaudrate.Location = new System.Drawing.Point (219, 19);
             this.CbBaudrate.Name = "CbBaudrate";
-            this.CbBaudrate.Size = new System.Drawing.Size (93, EXP8UI8AO);
+            this.CbBaudrate.Size = new System.Drawing.Size (93, 21);
             this.CbBaudrate.TabIndex = 6;
             // 
             // CbComport
@@ -414,34 +414,34 @@ namespace LantaVo {
             this.CbComport.FormattingEnabled = true;
             this.CbComport.Location = new System.Drawing.Point (62, 19);
             this.CbComport.Name = "CbComport";
-            this.CbComport.Size = new System.Drawing.Size (89, EXP8UI8AO);
+            this.CbComport.Size = new System.Drawing.Size (89, 21);
             this.CbComport.TabIndex = 7;
             this.CbComport.Enter += new System.EventHandler (this.CbComport_Enter);
             // 
             // label2
             // 
             this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point (7, EXP8UI8RO);
+            this.label2.Location = new System.Drawing.Point (7, 22);
             this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size (49, EXP4RI);
+            this.label2.Size = new System.Drawing.Size (49, 13);
             this.label2.TabIndex = 3;
             this.label2.Text = "Comport:";
             // 
             // label3
             // 
             this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point (320, EXP8UI8RO);
+            this.label3.Location = new System.Drawing.Point (320, 22);
             this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size (48, EXP4RI);
+            this.label3.Size = new System.Drawing.Size (48, 13);
             this.label3.TabIndex = 4;
             this.label3.Text = "Address:";
             // 
             // label4
             // 
             this.label4.AutoSize = true;
-            this.label4.Location = new System.Drawing.Point (160, EXP8UI8AO);
+            this.label4.Location = new System.Drawing.Point (160, 21);
             this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size (53, EXP4RI);
+            this.label4.Size = new System.Drawing.Size (53, 13);
             this.label4.TabIndex = 5;
             this.label4.Text = "Baudrate:";
             // 
@@ -450,7 +450,7 @@ namespace LantaVo {
             this.tabBacnet.BackColor = System.Drawing.Color.LightSkyBlue;
             this.tabBacnet.Controls.Add (this.TableBacnet);
             this.tabBacnet.Controls.Add (this.dataGridView2);
-            this.tabBacnet.Location = new System.Drawing.Point (4, EXP8UI8RO);
+            this.tabBacnet.Location = new System.Drawing.Point (4, 22);
             this.tabBacnet.Name = "tabBacnet";
             this.tabBacnet.Size = new System.Drawing.Size (642, 348);
             this.tabBacnet.TabIndex = 3;
@@ -477,7 +477,7 @@ namespace LantaVo {
             // 
             this.BNClNo.HeaderText = "No";
             this.BNClNo.Name = "BNClNo";
-            this.BNClNo.Width = HTL;
+            this.BNClNo.Width = 50;
             // 
             // BNClObjectID
             // 
@@ -495,7 +495,7 @@ namespace LantaVo {
             // 
             this.dataGridViewTextBoxColumn1.HeaderText = "Value";
             this.dataGridViewTextBoxColumn1.Name = "dataGridViewTextBoxColumn1";
-            this.dataGridViewTextBoxColumn1.Width = ANALOG2FLOATING;
+            this.dataGridViewTextBoxColumn1.Width = 80;
             // 
             // BNClUnit
             // 
@@ -513,7 +513,7 @@ namespace LantaVo {
             // 
             // progressBar1
             // 
-            this.progressBar1.Location = new System.Drawing.Point (EXP4UI1VOIP, 407);
+            this.progressBar1.Location = new System.Drawing.Point (12, 407);
             this.progressBar1.Name = "progressBar1";
             this.progressBar1.Size = new System.Drawing.Size (418, 17);
             this.progressBar1.TabIndex = 1;
@@ -523,7 +523,7 @@ namespace LantaVo {
             this.BtDownload.BackColor = System.Drawing.Color.Orange;
             this.BtDownload.Location = new System.Drawing.Point (550, 393);
             this.BtDownload.Name = "BtDownload";
-            this.BtDownload.Size = new System.Drawing.Size (112, RS01);
+            this.BtDownload.Size = new System.Drawing.Size (112, 31);
             this.BtDownload.TabIndex = 6;
             this.BtDownload.Text = "Download to device";
             this.BtDownload.UseVisualStyleBackColor = false;
@@ -534,7 +534,7 @@ namespace LantaVo {
             this.BtUpload.BackColor = System.Drawing.Color.PaleGreen;
             this.BtUpload.Location = new System.Drawing.Point (436, 393);
             this.BtUpload.Name = "BtUpload";
-            this.BtUpload.Size = new System.Drawing.Size (108, RS01);
+            this.BtUpload.Size = new System.Drawing.Size (108, 31);
             this.BtUpload.TabIndex = 6;
             this.BtUpload.Text = "Upload from device";
             this.BtUpload.UseVisualStyleBackColor = false;
@@ -543,9 +543,9 @@ namespace LantaVo {
             // LbStatus
             // 
             this.LbStatus.AutoSize = true;
-            this.LbStatus.Location = new System.Drawing.Point (EXP4RI, 391);
+            this.LbStatus.Location = new System.Drawing.Point (13, 391);
             this.LbStatus.Name = "LbStatus";
-            this.LbStatus.Size = new System.Drawing.Size (38, EXP4RI);
+            this.LbStatus.Size = new System.Drawing.Size (38, 13);
             this.LbStatus.TabIndex = 2;
             this.LbStatus.Text = "Ready";
             // 
@@ -701,7 +701,7 @@ namespace LantaVo {
                 }
                 serialPort1.PortName = CbComport.Text;
                 serialPort1.BaudRate = Convert.ToInt32 (CbBaudrate.Text);
-                serialPort1.ReadTimeout = EXP4UIIP;
+                serialPort1.ReadTimeout = 10;
                 serialPort1.WriteTimeout = 2000;
                 serialPort1.ReadBufferSize = 4096;
                 serialPort1.WriteBufferSize = 4096;

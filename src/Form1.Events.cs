@@ -217,7 +217,7 @@ namespace LantaVo
                         while (block_index < max_block)
                         {
                             List<byte> send_buffer = new List<byte>();
-                            send_buffer.Add(0x01);// bootsignature
+                            send_buffer.Add(XMODEM_SOH);// bootsignature
 
                             //package number
                             send_buffer.Add(package_number);
@@ -237,14 +237,14 @@ namespace LantaVo
                             serialPort1.Write(send_buffer.ToArray(), 0, send_buffer.Count);
 
                             time_out = 0;
-                            for (int i = 0; i < EXP4UIIP; i++)
+                            for (int i = 0; i < 10; i++)
                             {
                                 Thread.Sleep(100);
                                 time_out++;
                                 ack = serialPort1.ReadExisting();
                                 if (ack.Length > 0)
                                 {
-                                    if ((byte)ack[ack.Length - 1] == 6)
+                                    if ((byte)ack[ack.Length - 1] == XMODEM_ACK)
                                     {
                                         Global.GlobalStatus += ".";
                                         package_number++;
@@ -253,7 +253,7 @@ namespace LantaVo
                                         break;
                                     }
                                     else
-                                        if ((byte)ack[ack.Length - 1] == EXP8UI8AO)
+                                        if ((byte)ack[ack.Length - 1] == XMODEM_NAK)
                                         {
 
                                             Global.GlobalStatus += package_number.ToString() + " N";
@@ -294,18 +294,18 @@ namespace LantaVo
                             }
                             Global.Progress = (block_index * 100) / max_block;
                         }
-                        WriteByte(0x04);
+                        WriteByte(XMODEM_EOT);
                         Thread.Sleep(500);
                         ack = serialPort1.ReadExisting();
 
                         if (ack.Length > 0)
                         {
-                            if ((byte)ack[ack.Length - 1] == 0x06)
+                            if ((byte)ack[ack.Length - 1] == XMODEM_ACK)
                             {
                                 Global.GlobalStatus += "\r\n Send file completed!";
                             }
                             else
-                                if ((byte)ack[ack.Length - 1] == EXP8UI8AO)
+                                if ((byte)ack[ack.Length - 1] == XMODEM_NAK)
                                 {
                                     Global.GlobalStatus += " Please recheck Firmware - Wrong complete byte receive!";
                                 }
@@ -316,7 +316,7 @@ namespace LantaVo
                                 }
                         }
                         Global.Need2UpgradeFirmware = false;
-                        Global.UpgradeFirmwareComplete = (ack.Length > 0) && ((byte)ack[ack.Length - 1] == 0x06);
+                        Global.UpgradeFirmwareComplete = (ack.Length > 0) && ((byte)ack[ack.Length - 1] == XMODEM_ACK);
                         if (!Global.UpgradeFirmwareComplete)
                         {
                             close_connection();
@@ -379,7 +379,7 @@ namespace LantaVo
                     while (block_index < max_block)
                     {
                         List<byte> send_buffer = new List<byte>();
-                        send_buffer.Add(0x01);// bootsignature
+                        send_buffer.Add(XMODEM_SOH);// bootsignature
 
                         //package number
                         send_buffer.Add(package_number);
@@ -398,13 +398,13 @@ namespace LantaVo
                         send_buffer.Add(Convert.ToByte(XMODEM_CRC(checksum_buffer.ToArray(), BUFFER_SIZE) & 0xFF));
                         serialPort1.Write(send_buffer.ToArray(), 0, send_buffer.Count);
 
-                        for (int i = 0; i < EXP4UIIP; i++)
+                        for (int i = 0; i < 10; i++)
                         {
                             Thread.Sleep(100);
                             ack = serialPort1.ReadExisting();
                             if (ack.Length > 0)
                             {
-                                if (ack[ack.Length - 1] == 6)
+                                if (ack[ack.Length - 1] == XMODEM_ACK)
                                 {
                                     Global.GlobalStatus += ".";
                                     package_number++;
@@ -413,7 +413,7 @@ namespace LantaVo
                                     break;
                                 }
                                 else
-                                    if (ack[ack.Length - 1] == 21)
+                                    if (ack[ack.Length - 1] == XMODEM_NAK)
                                     {
 
                                         Global.GlobalStatus += package_number + " N";
@@ -449,13 +449,13 @@ namespace LantaVo
                         }
                         Global.Progress = (block_index * 100) / max_block;
                     }
-                    WriteByte(0x04);
+                    WriteByte(XMODEM_EOT);
                     Thread.Sleep(500);
                     ack = serialPort1.ReadExisting();
 
                     if (ack.Length > 0)
                     {
-                        if (ack[0] == 0x06)
+                        if (ack[0] == XMODEM_ACK)
                         {
                             Global.GlobalStatus += "Send file completed! \r\n";
                         }
@@ -465,7 +465,7 @@ namespace LantaVo
                         }
                     }
                     Global.Need2DownloadConfig = false;
-                    Global.DownloadConfigComplete = (ack.Length > 0) && (ack[0] == 0x06);
+                    Global.DownloadConfigComplete = (ack.Length > 0) && (ack[0] == XMODEM_ACK);
                     if (!Global.DownloadConfigComplete)
                     {
                         close_connection();
@@ -528,7 +528,7 @@ namespace LantaVo
                         while (package_number < (max_block + 1))
                         {
                             List<byte> send_buffer = new List<byte>();
-                            send_buffer.Add(0x01);// bootsignature
+                            send_buffer.Add(XMODEM_SOH);// bootsignature
 
                             //package number
                             send_buffer.Add(package_number);
@@ -537,14 +537,14 @@ namespace LantaVo
 
                             got_block = 0;
 
-                            for (int l = 0; l < EXP4UIIP; l++)
+                            for (int l = 0; l < 10; l++)
                             {
                                 Thread.Sleep(200);
                                 if (serialPort1.BytesToRead > BUFFER_SIZE + 2)
                                 {
                                     l = 10;
                                     Global.GlobalStatus += ".";
-                                    if ((serialPort1.ReadByte() == 0x01) && (serialPort1.ReadByte() == package_number) && (serialPort1.ReadByte() == ((byte)(255 - package_number))))
+                                    if ((serialPort1.ReadByte() == XMODEM_SOH) && (serialPort1.ReadByte() == package_number) && (serialPort1.ReadByte() == ((byte)(255 - package_number))))
                                     {
                                         got_block = 1;
                                         for (int i = 0; i < BUFFER_SIZE; i++)
@@ -573,13 +573,13 @@ namespace LantaVo
                         }
                         Global.GlobalStatus += "\r\n";
 
-                        WriteByte(0x04);
+                        WriteByte(XMODEM_EOT);
                         Thread.Sleep(500);
                         ack = serialPort1.ReadExisting();
 
                         if (ack.Length > 0)
                         {
-                            if ((byte)ack[0] == 0x06)
+                            if ((byte)ack[0] == XMODEM_ACK)
                             {
                                 Global.GlobalStatus += "\r\n Read completed! \r\n";
                             }
@@ -594,7 +594,7 @@ namespace LantaVo
                         }
 
                         Global.Need2UploadConfig = false;
-                        Global.UploadConfigComplete = (block_index == max_block) && (ack.Length > 0) && ((byte)ack[0] == 0x06);
+                        Global.UploadConfigComplete = (block_index == max_block) && (ack.Length > 0) && ((byte)ack[0] == XMODEM_ACK);
                         if (!Global.UploadConfigComplete)
                         {
                             close_connection();
@@ -605,7 +605,7 @@ namespace LantaVo
                         {
                             //---Send command:
                             Global.WriteBuffer[0] = (byte)int.Parse(this.TbAddress.Text);
-                            Global.WriteBuffer[1] = EXP8UI8BI;
+                            Global.WriteBuffer[1] = 20;
                             int REG = 0;
                             Global.WriteBuffer[2] = (byte)(REG / 256);
                             Global.WriteBuffer[3] = (byte)(REG % 256);
@@ -698,7 +698,7 @@ namespace LantaVo
                 CbComport.SelectedIndex = 0;
             CbBaudrate.SelectedIndex = 5;
 
-            //110 Unsortable Table Columns  	
+            // Unsortable Table Columns
             foreach (DataGridViewColumn dgvc in TableConfig.Columns)
             {
                 dgvc.SortMode = DataGridViewColumnSortMode.NotSortable;

@@ -30,9 +30,9 @@ namespace LantaVo
             TableConfig.Rows[2].Cells[2].Value = Code2string(Global.ConfigBuffer[2], Protocol_Type);
             TableConfig.Rows[3].Cells[2].Value = Code2string(x, Model_Type);
             TableConfig.Rows[4].Cells[2].Value = BitConverter.ToUInt32(Global.ConfigBuffer, 4);
-            TableConfig.Rows[5].Cells[2].Value = Buffer2String(10, DDC44IO);
-            TableConfig.Rows[6].Cells[2].Value = Buffer2String(TO485, DDC44IO);
-            TableConfig.Rows[7].Cells[2].Value = Buffer2String(74, DDC44IO);
+            TableConfig.Rows[5].Cells[2].Value = Buffer2String(10, 30);
+            TableConfig.Rows[6].Cells[2].Value = Buffer2String(42, 30);
+            TableConfig.Rows[7].Cells[2].Value = Buffer2String(74, 30);
 
             // Fast Access Region
             current_index = 104;

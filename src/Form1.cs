@@ -43,13 +43,13 @@ namespace LantaVo
             Uint2Buffer(uint.Parse(TableConfig.Rows[4].Cells[2].Value.ToString()), 4);
             Global.ConfigBuffer[8] = (byte)TableConfig.Rows[5].Cells[2].Value.ToString().Length;
             Global.ConfigBuffer[9] = 0;
-            String2Buffer(TableConfig.Rows[5].Cells[2].Value.ToString(), EXP4UIIP, DDC44IO);
-            Global.ConfigBuffer[RS02] = (byte)TableConfig.Rows[6].Cells[2].Value.ToString().Length;
-            Global.ConfigBuffer[THERMOSTAT] = 0;
-            String2Buffer(TableConfig.Rows[6].Cells[2].Value.ToString(), TO485, DDC44IO);
+            String2Buffer(TableConfig.Rows[5].Cells[2].Value.ToString(), 10, 30);
+            Global.ConfigBuffer[40] = (byte)TableConfig.Rows[6].Cells[2].Value.ToString().Length;
+            Global.ConfigBuffer[41] = 0;
+            String2Buffer(TableConfig.Rows[6].Cells[2].Value.ToString(), 42, 30);
             Global.ConfigBuffer[72] = (byte)TableConfig.Rows[7].Cells[2].Value.ToString().Length;
             Global.ConfigBuffer[73] = 0;
-            String2Buffer(TableConfig.Rows[7].Cells[2].Value.ToString(), 74, DDC44IO);
+            String2Buffer(TableConfig.Rows[7].Cells[2].Value.ToString(), 74, 30);
 
             reg_pointer_value = 104;
             cell_index = 8;

@@ -37,7 +37,7 @@ namespace LantaVo
             // Fast Access Region
             current_index = 104;
             cell_index = 8;
-            if ((Global.ConfigBuffer[3] == 1) || (Global.ConfigBuffer[3] == 2) || (Global.ConfigBuffer[3] == 3) || (Global.ConfigBuffer[3] == 9) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == 0))
+            if ((Global.ConfigBuffer[3] == EXP4BI) || (Global.ConfigBuffer[3] == EXP4BI1VO) || (Global.ConfigBuffer[3] == EXP4BI1VOC) || (Global.ConfigBuffer[3] == EXP4BIIP) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == BOOT_LOADER))
             {
                 for (i = 0; i < 4; i++)
                 {
@@ -52,7 +52,7 @@ namespace LantaVo
             }
 
             // Fast Access Region
-            if (Global.ConfigBuffer[3] == 20)
+            if (Global.ConfigBuffer[3] == EXP8UI8BI)
             {
                 for (i = 0; i < 8; i++)
                 {
@@ -68,7 +68,7 @@ namespace LantaVo
 
             // UI
 
-            if ((Global.ConfigBuffer[3] == 7) || (Global.ConfigBuffer[3] == 8) || (Global.ConfigBuffer[3] == ANALOG2FLOATING))
+            if ((Global.ConfigBuffer[3] == EXP4RO1VI) || (Global.ConfigBuffer[3] == EXP4RO1VIC) || (Global.ConfigBuffer[3] == ANALOG2FLOATING))
             {
                 TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
                 TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
@@ -86,7 +86,7 @@ namespace LantaVo
 
             // UI
 
-            if ((Global.ConfigBuffer[3] == 4) || (Global.ConfigBuffer[3] == 5) || (Global.ConfigBuffer[3] == EXP4UIIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP) || (Global.ConfigBuffer[3] == 0) || (Global.ConfigBuffer[3] == TM485) || (Global.ConfigBuffer[3] == HM485) || (Global.ConfigBuffer[3] == EXP4RI) || (Global.ConfigBuffer[3] == EXP4RIIP))
+            if ((Global.ConfigBuffer[3] == EXP4UI) || (Global.ConfigBuffer[3] == EXP4UI1VO) || (Global.ConfigBuffer[3] == EXP4UIIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP) || (Global.ConfigBuffer[3] == BOOT_LOADER) || (Global.ConfigBuffer[3] == TM485) || (Global.ConfigBuffer[3] == HM485) || (Global.ConfigBuffer[3] == EXP4RI) || (Global.ConfigBuffer[3] == EXP4RIIP))
             {
                 for (i = 0; i < 4; i++)
                 {
@@ -139,7 +139,7 @@ namespace LantaVo
             }
 
             // DO 
-            if ((Global.ConfigBuffer[3] == 6) || (Global.ConfigBuffer[3] == EXP4ROIP) || (Global.ConfigBuffer[3] == 7) || (Global.ConfigBuffer[3] == 8) || (Global.ConfigBuffer[3] == 0))
+            if ((Global.ConfigBuffer[3] == EXP4RO) || (Global.ConfigBuffer[3] == EXP4ROIP) || (Global.ConfigBuffer[3] == EXP4RO1VI) || (Global.ConfigBuffer[3] == EXP4RO1VIC) || (Global.ConfigBuffer[3] == BOOT_LOADER))
             {
                 for (i = 0; i < 4; i++)
                 {
@@ -168,7 +168,7 @@ namespace LantaVo
                 }
             }
 
-            if ((Global.ConfigBuffer[3] == 2) || (Global.ConfigBuffer[3] == 3) || (Global.ConfigBuffer[3] == 5) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP))
+            if ((Global.ConfigBuffer[3] == EXP4BI1VO) || (Global.ConfigBuffer[3] == EXP4BI1VOC) || (Global.ConfigBuffer[3] == EXP4UI1VO) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP))
             {
                 TableConfig.Rows[cell_index].Cells[2].Value = Buffer2String(current_index, 32);
                 TableConfig.Rows[cell_index + 1].Cells[2].Value = BitConverter.ToUInt16(Global.ConfigBuffer, current_index + 32);
@@ -181,7 +181,7 @@ namespace LantaVo
                 cell_index += 6;
             }
 
-            if ((Global.ConfigBuffer[3] == 0))
+            if ((Global.ConfigBuffer[3] == BOOT_LOADER))
             {
                 for (i = 0; i < 4; i++)
                 {
@@ -197,7 +197,7 @@ namespace LantaVo
                 }
             }
 
-            if ((Global.ConfigBuffer[3] == 21))
+            if ((Global.ConfigBuffer[3] == EXP8UI8AO))
             {
                 for (i = 0; i < 8; i++)
                 {
@@ -215,7 +215,7 @@ namespace LantaVo
 
             // AO
 
-            if ((Global.ConfigBuffer[3] == 0))
+            if ((Global.ConfigBuffer[3] == BOOT_LOADER))
             {
                 for (i = 0; i < 4; i++)
                 {
@@ -324,7 +324,7 @@ namespace LantaVo
             }
 
 
-            if ((Global.ConfigBuffer[3] == 9) || (Global.ConfigBuffer[3] == EXP4UIIP) || (Global.ConfigBuffer[3] == EXP4RIIP) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP) || (Global.ConfigBuffer[3] == EXP4ROIP))
+            if ((Global.ConfigBuffer[3] == EXP4BIIP) || (Global.ConfigBuffer[3] == EXP4UIIP) || (Global.ConfigBuffer[3] == EXP4RIIP) || (Global.ConfigBuffer[3] == EXP4BI1VOIP) || (Global.ConfigBuffer[3] == EXP4UI1VOIP) || (Global.ConfigBuffer[3] == EXP4ROIP))
             {
                 TableConfig.Rows[cell_index].Cells[2].Value = Global.ConfigBuffer[current_index + 0] + "." + Global.ConfigBuffer[current_index + 1] + "." + Global.ConfigBuffer[current_index + 2] + "." + Global.ConfigBuffer[current_index + 3];
                 TableConfig.Rows[cell_index + 1].Cells[2].Value = Global.ConfigBuffer[current_index + 4] + "." + Global.ConfigBuffer[current_index + 5] + "." + Global.ConfigBuffer[current_index + 6] + "." + Global.ConfigBuffer[current_index + 7];

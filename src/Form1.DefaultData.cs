@@ -28,7 +28,7 @@ namespace LantaVo
 
             TableConfig.Rows[3].Cells[2].Value = CbModel.SelectedItem.ToString();
 
-            if (Global.ConfigBuffer[3] == 0x01 || Global.ConfigBuffer[3] == 0x02 || Global.ConfigBuffer[3] == 0x03 || Global.ConfigBuffer[3] == 0x09 || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == 0x00)
+            if (Global.ConfigBuffer[3] == EXP4BI || Global.ConfigBuffer[3] == EXP4BI1VO || Global.ConfigBuffer[3] == EXP4BI1VOC || Global.ConfigBuffer[3] == EXP4BIIP || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 //DI
                 for (int i = 0; i < 4; i++)
@@ -65,7 +65,7 @@ namespace LantaVo
             }
 
 
-            if (Global.ConfigBuffer[3] == 0x04 || Global.ConfigBuffer[3] == 0x05 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == 0x00 || Global.ConfigBuffer[3] == TM485 || Global.ConfigBuffer[3] == HM485 || Global.ConfigBuffer[3] == EXP4RI || Global.ConfigBuffer[3] == EXP4RIIP)
+            if (Global.ConfigBuffer[3] == EXP4UI || Global.ConfigBuffer[3] == EXP4UI1VO || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == BOOT_LOADER || Global.ConfigBuffer[3] == TM485 || Global.ConfigBuffer[3] == HM485 || Global.ConfigBuffer[3] == EXP4RI || Global.ConfigBuffer[3] == EXP4RIIP)
             {
                 
                 for (int i = 0; i < 4; i++)
@@ -100,7 +100,7 @@ namespace LantaVo
                     }
                 }
             }
-            if (Global.ConfigBuffer[3] == 0x07 || Global.ConfigBuffer[3] == 0x08 || Global.ConfigBuffer[3] == ANALOG2FLOATING)
+            if (Global.ConfigBuffer[3] == EXP4RO1VI || Global.ConfigBuffer[3] == EXP4RO1VIC || Global.ConfigBuffer[3] == ANALOG2FLOATING)
             {
                 tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + (length_1 + 1).ToString(), "FLOAT32", "Value of VI 1" , "0", "");
                 length_1 = length_1 + 2;
@@ -131,7 +131,7 @@ namespace LantaVo
                     }
                 }
             }
-            if (Global.ConfigBuffer[3] == 0x06 || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == 0x07 || Global.ConfigBuffer[3] == 0x08 || Global.ConfigBuffer[3] == 0x00)
+            if (Global.ConfigBuffer[3] == EXP4RO || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == EXP4RO1VI || Global.ConfigBuffer[3] == EXP4RO1VIC || Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 //DO
 
@@ -203,7 +203,7 @@ namespace LantaVo
                     }
                 }
             }
-            if (Global.ConfigBuffer[3] == 0x02 || Global.ConfigBuffer[3] == 0x05 || Global.ConfigBuffer[3] == 0x03 || Global.ConfigBuffer[3] == EXP4BI1VOIP
+            if (Global.ConfigBuffer[3] == EXP4BI1VO || Global.ConfigBuffer[3] == EXP4UI1VO || Global.ConfigBuffer[3] == EXP4BI1VOC || Global.ConfigBuffer[3] == EXP4BI1VOIP
                 || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == ANALOG2FLOATINGFB)
             {
 
@@ -219,7 +219,7 @@ namespace LantaVo
                     index_1 = index_1 + 1;
                 }
             }
-            if (Global.ConfigBuffer[3] == 0x00)
+            if (Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -253,7 +253,7 @@ namespace LantaVo
                     }
                 }
             }
-            if (Global.ConfigBuffer[3] == 0x00)
+            if (Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -368,7 +368,7 @@ namespace LantaVo
                 TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "Thermostat - Password Set", "0", "0 <= Number <= 9999 " });
                 TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "Thermostat - Delay Screen", "0", "0 <= Number <= 9999 " });
             }
-            if (Global.ConfigBuffer[3] == 0x09 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4RIIP
+            if (Global.ConfigBuffer[3] == EXP4BIIP || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4RIIP
                ||Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == EXP4ROIP)
             {
                 TableConfig.Rows.Add(new string[4] { TableConfig.Rows.Count.ToString(), "NET - IP Address", "192.168.0.10", "" });

@@ -19,7 +19,7 @@ namespace LantaVo
         private int[] RsUnitID_list = new int[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 19, 20, 29, 48, 53, 55, 56, 62, 64, 95, 98, 96, 124, 72, 115, 27, 255 };
 
         private String[] Model_Type = new String[] { "N/A", "EXP-4BI", "EXP-4BI1VO", "EXP-4UI", "EXP-4UI1VO", "EXP-4RO", "EXP-4RO1VI", "EXP-4BI-IP", "EXP-4UI-IP", "EXP-4BI1VO-IP", "EXP-4UI1VO-IP", "EXP-4RI", "EXP-4RI-IP", "EXP-4RO-IP", "EXP-8UI8BI", "EXP-8UI8AO", "EXP-8UI8RO", "EXP-16RO", "EXP-16RO-IP", "DDC-44-IO", "RS-01", "RS-02", "TO485", "TO485V2", "HTL", "TM485", "HM485", "EXP-21P", "EXP-37P", "ANALOG2FLOATING", "ANALOG2FLOATING FB", "CONV-4BI-1VO", "CONV-4RO1-VI" };
-        private int[] ModelID_list = new int[] { 0, 1, 2, 4, 5, 6, 7, 9, 10, 11, 12, 13, 14, 15, 20, 21, 22, 23, 24, 30, 31, 40, 41, 42, 50, 60, 61, 70, 71, 80, 82, 3, 8 };
+        private int[] ModelID_list = new int[] { BOOT_LOADER, EXP4BI, EXP4BI1VO, EXP4UI, EXP4UI1VO, EXP4RO, EXP4RO1VI, EXP4BIIP, EXP4UIIP, EXP4BI1VOIP, EXP4UI1VOIP, EXP4RI, EXP4RIIP, EXP4ROIP, EXP8UI8BI, EXP8UI8AO, EXP8UI8RO, EXP16RO, EXP16ROIP, DDC44IO, RS01, RS02, THERMOSTAT, TO485, HTL, TM485, HM485, EXP21P, EXP37P, ANALOG2FLOATING, ANALOG2FLOATINGFB, EXP4BI1VOC, EXP4RO1VIC };
 
         private int[] pointClickCell = new int[2] { -1, -1 };
         public Form1()
@@ -54,7 +54,7 @@ namespace LantaVo
             reg_pointer_value = 104;
             cell_index = 8;
 
-            if (Global.ConfigBuffer[3] == 1 || Global.ConfigBuffer[3] == 2 || Global.ConfigBuffer[3] == 3 || Global.ConfigBuffer[3] == 9 || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == 0)
+            if (Global.ConfigBuffer[3] == EXP4BI || Global.ConfigBuffer[3] == EXP4BI1VO || Global.ConfigBuffer[3] == EXP4BI1VOC || Global.ConfigBuffer[3] == EXP4BIIP || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -82,7 +82,7 @@ namespace LantaVo
             }
 
             #region ANALOG2FLOATING
-            if (Global.ConfigBuffer[3] == 7 || Global.ConfigBuffer[3] == 8 || Global.ConfigBuffer[3] == ANALOG2FLOATING)
+            if (Global.ConfigBuffer[3] == EXP4RO1VI || Global.ConfigBuffer[3] == EXP4RO1VIC || Global.ConfigBuffer[3] == ANALOG2FLOATING)
             {
                 String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
                 Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
@@ -99,7 +99,7 @@ namespace LantaVo
             #endregion
 
             #region AI
-            if (Global.ConfigBuffer[3] == 4 || Global.ConfigBuffer[3] == 5 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == 0 || Global.ConfigBuffer[3] == TM485 || Global.ConfigBuffer[3] == HM485 || Global.ConfigBuffer[3] == EXP4RI || Global.ConfigBuffer[3] == EXP4RIIP)
+            if (Global.ConfigBuffer[3] == EXP4UI || Global.ConfigBuffer[3] == EXP4UI1VO || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4UI1VOIP || Global.ConfigBuffer[3] == BOOT_LOADER || Global.ConfigBuffer[3] == TM485 || Global.ConfigBuffer[3] == HM485 || Global.ConfigBuffer[3] == EXP4RI || Global.ConfigBuffer[3] == EXP4RIIP)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -151,7 +151,7 @@ namespace LantaVo
             #endregion
 
             #region RO
-            if (Global.ConfigBuffer[3] == 6 || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == 7 || Global.ConfigBuffer[3] == 8 || Global.ConfigBuffer[3] == 0)
+            if (Global.ConfigBuffer[3] == EXP4RO || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == EXP4RO1VI || Global.ConfigBuffer[3] == EXP4RO1VIC || Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -178,7 +178,7 @@ namespace LantaVo
             }
 
             #region Convertor Model: EXP-4BI1VO
-            if (Global.ConfigBuffer[3] == 2 || Global.ConfigBuffer[3] == 3 || Global.ConfigBuffer[3] == 5 || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP)
+            if (Global.ConfigBuffer[3] == EXP4BI1VO || Global.ConfigBuffer[3] == EXP4BI1VOC || Global.ConfigBuffer[3] == EXP4UI1VO || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP)
             {
                 String2Buffer(TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString(), reg_pointer_value, 32);
                 Word2Buffer(ushort.Parse(TableConfig.Rows[cell_index + 1].Cells[2].Value.ToString()), reg_pointer_value + 32);
@@ -193,7 +193,7 @@ namespace LantaVo
             #endregion
 
             #region Thermostat
-            if (Global.ConfigBuffer[3] == 0)
+            if (Global.ConfigBuffer[3] == BOOT_LOADER)
 	        {
 		        for (int i = 0; i < 4; i++)
 		        {
@@ -227,7 +227,7 @@ namespace LantaVo
             #endregion
 
             #region THERMOSTAT
-            if (Global.ConfigBuffer[3] == 0)
+            if (Global.ConfigBuffer[3] == BOOT_LOADER)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -336,7 +336,7 @@ namespace LantaVo
             #endregion
 
             #region QK-DDC-Controller
-            if (Global.ConfigBuffer[3] == 9 || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4RIIP 
+            if (Global.ConfigBuffer[3] == EXP4BIIP || Global.ConfigBuffer[3] == EXP4UIIP || Global.ConfigBuffer[3] == EXP4RIIP 
                 || Global.ConfigBuffer[3] == EXP4ROIP || Global.ConfigBuffer[3] == EXP4BI1VOIP || Global.ConfigBuffer[3] == EXP4UI1VOIP)
             {// device IP
                 String[] temp_IP = TableConfig.Rows[cell_index + 0].Cells[2].Value.ToString().Split('.');

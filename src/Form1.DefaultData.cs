@@ -430,8 +430,8 @@ namespace LantaVo
             }
             if (Global.ConfigBuffer[3] == EXP21P || Global.ConfigBuffer[3] == EXP37P)
             {
-                var trial = 8;var trial_1 =9;
-                if (Global.ConfigBuffer[3] == EXP37P) {trial = 16;trial_1 =17;}
+                var output_number = 8;var analog_register =9;
+                if (Global.ConfigBuffer[3] == EXP37P) {output_number = 16;analog_register =17;}
                 for (uint it = 0; it < 3; it++)
                 {
                     for (int j = 0; j < Global.Config_AI.Length / 4; j++)
@@ -440,7 +440,7 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                for (int i = 0; i < trial; i++)
+                for (int i = 0; i < output_number; i++)
                 {
                     tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + (i+1).ToString(), "INT16", "Dry Contact Input " + (i+1).ToString(), "0", "");
 
@@ -452,9 +452,9 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + trial_1.ToString(), "FLOAT32", "Analog - Resistor Input", "0", "");
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + (trial_1+2).ToString(), "FLOAT32", "Analog - Current Input", "0", "");
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + (trial_1+4).ToString(), "FLOAT32", "Analog - Voltage Input", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + analog_register.ToString(), "FLOAT32", "Analog - Resistor Input", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + (analog_register+2).ToString(), "FLOAT32", "Analog - Current Input", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Input Register - " + (analog_register+4).ToString(), "FLOAT32", "Analog - Voltage Input", "0", "");
                 TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AI - 1", "Resistor Input", "0", "");
                 TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AI - 2", "Current Input", "0", "");
                 TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AI - 3", "Voltage Input", "0", "");
@@ -467,7 +467,7 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                for (int i = 0; i < trial; i++)
+                for (int i = 0; i < output_number; i++)
                 {
                     tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (i+1).ToString(), "INT16", "Binary Output " + (i+1).ToString(), "0", "");
 
@@ -479,8 +479,8 @@ namespace LantaVo
                         index_1 = index_1 + 1;
                     }
                 }
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (trial_1).ToString(), "FLOAT32", "Analog Output 1", "0", "");
-                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (trial_1+2).ToString(), "FLOAT32", "Analog Output 2", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (analog_register).ToString(), "FLOAT32", "Analog Output 1", "0", "");
+                tableModbus.Rows.Add((tableModbus.Rows.Count + 1).ToString(), "Holding Register - " + (analog_register+2).ToString(), "FLOAT32", "Analog Output 2", "0", "");
                 TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AO - 1", "Analog Output 1", "0", "");
                 TableBacnet.Rows.Add((TableBacnet.Rows.Count + 1).ToString(), "AO - 2", "Analog Output 2", "0", "");
             }

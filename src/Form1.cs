@@ -6,7 +6,7 @@ namespace LantaVo
 {
     public partial class Form1 : Form
     {
-        private byte package_number = System.Convert.ToByte(0);
+        private byte package_number = 0;
         private byte XMODEM_RWC = System.Convert.ToByte('C');
 
         private String[] BaudRate_Type = new String[] { "9600", "19200", "38400", "57600", "76800", "115200", "128000", "256000", "512000" };

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.IO;
@@ -132,7 +131,6 @@ namespace LantaVo
                 {
                     try
                     {
-                        StringBuilder Log_String = new StringBuilder();
                         byte[] HexFileBuffer = File.ReadAllBytes(TbSourceFile.Text);
                         if ((HexFileBuffer.Length % BUFFER_SIZE) > 0)
                         {
